@@ -1,0 +1,12 @@
+namespace Jalleria.Views.Home;
+
+public partial class ChangePersonalDataDocument : ContentView
+{
+	/// <summary>
+	/// Code-behind only loads the XAML; the embedded web page is declared there.
+	/// </summary>
+	public ChangePersonalDataDocument()
+	{
+		InitializeComponent();
+	}
+}
