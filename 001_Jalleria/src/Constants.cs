@@ -14,6 +14,10 @@ public class Constants
     public const string PUBLIC_API_URL = BASE_URL + "api.aspx";
     public const string MOBILE_API_URL = "https://mobile-api.example/";
     public const string MY_JALLERIA_WEB_APP_URL = "https://webapp.example/";
+    /// <summary>
+    /// Named HttpClient for the mobile API, registered in MauiProgram.
+    /// </summary>
+    public const string ApiClientName = "MobileApi";
 
     // Google API keys
     public const string Key_GoogleMapsIOS = "YOUR_GOOGLE_MAPS_IOS_KEY";

@@ -1,5 +1,7 @@
 using System;
+#if ANDROID
 using Android.Graphics;
+#endif
 using Jalleria.Platforms.Hepers;
 namespace Jalleria;
 
@@ -12,18 +14,22 @@ public class KeyboardHelper : IKeyboardHelper
 
     public void RegisterForKeyboardNotifications()
     {
+#if ANDROID
         // Uses the activity that is current when this runs. If the activity is recreated, the
         // handler stays attached to the old window.
         Microsoft.Maui.ApplicationModel.Platform.CurrentActivity.Window.DecorView.ViewTreeObserver.GlobalLayout += OnGlobalLayout;
+#endif
     }
 
     public void UnregisterForKeyboardNotifications()
     {
+#if ANDROID
         // Must run on the same activity as registration, or the handler is never removed.
         Microsoft.Maui.ApplicationModel.Platform.CurrentActivity.Window.DecorView.ViewTreeObserver.GlobalLayout -= OnGlobalLayout;
+#endif
     }
 
-
+#if ANDROID
     private void OnGlobalLayout(object sender, EventArgs e)
     {
         var activity = Microsoft.Maui.ApplicationModel.Platform.CurrentActivity;
@@ -51,4 +57,5 @@ public class KeyboardHelper : IKeyboardHelper
             MessagingCenter.Send<IKeyboardHelper>(this, "KeyboardHidden");
         }
     }
+#endif
 }

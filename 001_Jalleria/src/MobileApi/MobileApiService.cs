@@ -1,6 +1,5 @@
 using AutoMapper;
 using Jalleria.Dto;
-using Jalleria.Dto.CashbackHistory;
 using Jalleria.Dto.ChangePersonalData;
 using Jalleria.Dto.Clients;
 using Jalleria.Dto.SendEmailOtp;
@@ -16,7 +15,6 @@ using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 using Microsoft.Maui.Storage;
-using Jalleria.Dto.AppVersion;
 
 namespace Jalleria.MobileApi
 {

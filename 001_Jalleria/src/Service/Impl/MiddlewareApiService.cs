@@ -1,11 +1,8 @@
-using Jalleria.Dto.CombineApis;
 using Jalleria.Service;
 using Newtonsoft.Json;
 using System.Net.Http.Headers;
 using System.Net.Http;
 using Newtonsoft.Json.Linq;
-using Jalleria.Dto.Common;
-using Jalleria.Service.Common;
 using Jalleria.Dto.Airports;
 using static System.Net.WebRequestMethods;
 

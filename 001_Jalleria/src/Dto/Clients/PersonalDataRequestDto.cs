@@ -1,0 +1,6 @@
+namespace Jalleria.Dto.Clients;
+
+public class PersonalDataRequestDto
+{
+    public string PersonId { get; set; }
+}

@@ -1,0 +1,11 @@
+using Jalleria.Common;
+
+namespace Jalleria.Service
+{
+    public interface ILocalizationService
+    {
+        LanguageItem GetLanguage();
+        void SetLanguage(LanguageItem language);
+        void InitializeLanguage();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Jalleria.Service
+{
+    public interface IMiddlewareApiService
+    {
+    }
+}

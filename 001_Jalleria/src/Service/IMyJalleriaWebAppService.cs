@@ -1,0 +1,7 @@
+namespace Jalleria.Service
+{
+    public interface IMyJalleriaWebAppService
+    {
+        Task<string> GetInviteFriendText(string language);
+    }
+}
