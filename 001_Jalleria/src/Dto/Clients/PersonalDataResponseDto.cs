@@ -4,7 +4,7 @@ namespace Jalleria.Dto.Clients;
 
 /// <summary>
 /// A person's data as the server keeps it; the names match PersonalDataUpdate, and Salary is a
-/// number here.
+/// number here, null when not given.
 /// </summary>
 public class PersonalDataResponseDto : IMapFrom<PersonalDataUpdate>
 {
@@ -35,5 +35,5 @@ public class PersonalDataResponseDto : IMapFrom<PersonalDataUpdate>
     public string CompanyAddressZIP { get; set; }
     public string CompanyAddressCity { get; set; }
     public string StatetementPEP { get; set; }
-    public decimal Salary { get; set; }
+    public decimal? Salary { get; set; }
 }
