@@ -33,6 +33,8 @@ public class SfListView : ContentView
     private readonly VerticalStackLayout rows = new();
     private Syncfusion.Maui.DataSource.DataSource dataSource;
     private View swipeView;
+    private Dictionary<object, View> itemRows = new(ReferenceEqualityComparer.Instance);
+    private Dictionary<object, View> groupHeaders = new();
 
     public SfListView()
     {
@@ -123,12 +125,17 @@ public class SfListView : ContentView
     public GridLayout ItemsLayout { get; set; }
 
     /// <summary>
-    /// Builds the rows again from the items, the groups and the filter.
+    /// Lays the rows out again from the items, the groups and the filter. The row of an item
+    /// (and the header of a group) shown before is reused, so its view is made only once.
     /// </summary>
     public void RefreshView()
     {
-        swipeView = null;
+        ResetSwipeOffset();
         rows.Clear();
+        var previousRows = itemRows;
+        var previousHeaders = groupHeaders;
+        itemRows = new(ReferenceEqualityComparer.Instance);
+        groupHeaders = new();
         if (ItemsSource == null || ItemTemplate == null)
         {
             return;
@@ -138,11 +145,21 @@ public class SfListView : ContentView
         {
             if (entry is not Syncfusion.Maui.DataSource.GroupResult group)
             {
-                rows.Add(CreateRow(entry));
+                if (!previousRows.Remove(entry, out var row))
+                {
+                    row = CreateRow(entry);
+                }
+                itemRows.TryAdd(entry, row);
+                rows.Add(row);
             }
             else if (GroupHeaderTemplate != null)
             {
-                rows.Add(CreateView(GroupHeaderTemplate, group));
+                if (!previousHeaders.Remove(group, out var header))
+                {
+                    header = CreateView(GroupHeaderTemplate, group);
+                }
+                groupHeaders.TryAdd(group, header);
+                rows.Add(header);
             }
         }
     }
@@ -172,7 +189,13 @@ public class SfListView : ContentView
         listView.RefreshView();
     }
 
-    private static void OnLayoutChanged(BindableObject bindable, object oldValue, object newValue) => ((SfListView)bindable).RefreshView();
+    private static void OnLayoutChanged(BindableObject bindable, object oldValue, object newValue)
+    {
+        var listView = (SfListView)bindable;
+        listView.itemRows.Clear();
+        listView.groupHeaders.Clear();
+        listView.RefreshView();
+    }
 
     private void OnItemsChanged(object sender, NotifyCollectionChangedEventArgs e) => RefreshView();
 
