@@ -6,7 +6,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using MobileApi;
 using Newtonsoft.Json;
 using Jalleria.Models;
-using Jalleria.Models.DashBoard;
 
 namespace Jalleria.ViewModels
 {

@@ -3,7 +3,6 @@ using CommunityToolkit.Mvvm.Input;
 using Jalleria.Common;
 using Jalleria.Models.Cards;
 using Jalleria.Service;
-using Jalleria.Service.ApiModels;
 using Newtonsoft.Json;
 using MobileApi;
 using Syncfusion.Maui;

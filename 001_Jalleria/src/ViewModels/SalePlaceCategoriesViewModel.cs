@@ -4,7 +4,6 @@ using CommunityToolkit.Mvvm.Input;
 using Jalleria.Models.Cards;
 using Jalleria.Models.SalePlaces;
 using Jalleria.Service;
-using Jalleria.Service.ApiModels;
 using Syncfusion.Maui;
 using System.Collections.ObjectModel;
 

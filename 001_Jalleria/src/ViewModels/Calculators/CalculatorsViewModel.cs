@@ -1,6 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using Jalleria.Models;
-using Jalleria.Pages.Calculators;
 using Jalleria.Resources;
 using Jalleria.Service;
 using System.Collections.ObjectModel;
