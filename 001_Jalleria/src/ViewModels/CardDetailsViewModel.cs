@@ -65,8 +65,6 @@ namespace Jalleria.ViewModels
 		{
 			try
 			{
-				// The client is built but never called here; the request below only reaches the
-				// success alert.
 				var client = new swaggerClient("https://api.cardclub.example/", _httpClient);
 				var token = await Microsoft.Maui.Storage.SecureStorage.GetAsync("AccessToken");
 				var jwtDeserializedObj = JsonConvert.DeserializeObject<LoginJwtResponseDto>(token);
@@ -77,7 +75,7 @@ namespace Jalleria.ViewModels
 				{
 					// Matching goes by exact display name, so a renamed card in the feed skips
 					// this check and always reaches the success path.
-					if (Card.Name == "CybeRo Kласик картичка")
+					if (Card.Name == "CybeRo Класик картичка")
 					{
 						if ((personCard.ProductID == "P00" || personCard.ProductID == "P05" || personCard.ProductID == "P06") || (personCard.ProductID == "6.1" || personCard.ProductID == "6.21"))
 						{
@@ -119,6 +117,7 @@ namespace Jalleria.ViewModels
 					request.Body = description;
 					request.Email = "cards@cardclub.example";
 				}
+				await client.SendAsync(request);
 
 				// Closes the popup before the alert so the success message is not shown over the
 				// details sheet.

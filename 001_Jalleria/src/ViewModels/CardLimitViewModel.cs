@@ -5,7 +5,6 @@ using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Jalleria.Models.Cards;
-using Jalleria.Models.FindLocation;
 using Jalleria.Resources;
 using Jalleria.Service;
 using MobileApi;

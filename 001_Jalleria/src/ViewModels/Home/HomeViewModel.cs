@@ -181,9 +181,10 @@ public partial class HomeViewModel : ObservableObject
                         Cards.Add(item);
                     }
                 }
-                // This assumes at least one visible card. It throws if every card in the response
-                // has IsVisible false.
-                PersonCard = Cards[0];
+                // Without a visible card there is nothing to select.
+                PersonCard = Cards.FirstOrDefault();
+                if (PersonCard == null)
+                    return;
                 // The block and unblock flags follow a small table of "y"/"n" string values. Any
                 // combination not listed leaves CanBlockCard and CanUnblockCard at their previous
                 // values, which may come from a different card.
@@ -746,7 +747,7 @@ public partial class HomeViewModel : ObservableObject
 
 
             string code = ex.Result.Errors.First().Value.First();
-            string errorMessage = "deblockage_error_" + code;
+            string errorMessage = "delockage_error_" + code;
 
             errorMessage = AppResources.ResourceManager.GetString(errorMessage) ?? AppResources.nastana_greska;
 

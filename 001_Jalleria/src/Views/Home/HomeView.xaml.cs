@@ -110,10 +110,11 @@ namespace Jalleria.Views.Home
                 _viewModel.SchimmerActive = false;
             }
 
-            // This assumes the list holds at least one card. With an empty list, indexing the
-            // first element throws.
+            // Without a visible card there is nothing to show.
             if (_viewModel.PersonCard == null)
             {
+                if (_viewModel.Cards.Count == 0)
+                    return;
                 _viewModel.PersonCard = _viewModel.Cards[0];
             }
 

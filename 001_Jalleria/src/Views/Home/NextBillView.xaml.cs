@@ -19,7 +19,7 @@ public partial class NextBillView : ContentPage
 				// Groups by the date's default ToString, so items share a group header only when
 				// their full date-time values match; the key text is what the group header label
 				// shows.
-				return (obj1 as MobileApi.NextBillItem).NextBillItemDate.ToString();
+				return (obj1 as global::MobileApi.NextBillItem).NextBillItemDate.ToString();
             }
         });
     }

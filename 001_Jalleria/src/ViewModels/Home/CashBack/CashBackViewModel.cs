@@ -90,7 +90,7 @@ public partial class CashBackViewModel : ObservableObject
             if (response != null && response.Merchants != null)
             {
                 //SORT BY DATE DESC
-                response.Merchants = response.Merchants.OrderByDescending(x => x.Date).ToList();
+                response.Merchants = response.Merchants.OrderByDescending(x => DateTime.TryParseExact(x.Date, "dd.MM.yyyy", null, System.Globalization.DateTimeStyles.None, out DateTime date) ? date : DateTime.MinValue).ToList();
 
                 foreach (var cashbackTransaction in response.Merchants)
                 {
