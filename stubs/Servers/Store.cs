@@ -26,6 +26,10 @@ public sealed class Store
     public JsonObject Portal { get; set; }
     public JsonArray ServiceCategories { get; set; }
     public JsonArray IncidentCategories { get; set; }
+    /// <summary>
+    /// Merchant name (as transactions hold it) → the merchant's group, shown in transaction details.
+    /// </summary>
+    public Dictionary<string, string> MerchantGroups { get; set; } = new();
     public JsonArray Lounges { get; set; }
     public DiscoverClient Discover { get; set; }
     public Dictionary<string, string> InviteFriendText { get; set; }

@@ -13,7 +13,6 @@ using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Networking;
 using Microsoft.Maui.Storage;
 
-using Jalleria.ViewModels.Drawer;
 namespace Jalleria.ViewModels.Home
 {
     public partial class ChangePersonalDataViewModel : ObservableObject

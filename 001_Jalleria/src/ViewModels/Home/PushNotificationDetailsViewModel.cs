@@ -38,7 +38,7 @@ public partial class PushNotificationDetailsViewModel : ObservableObject
             // for the feedback comes from it.
             var accessToken = SecureStorage.GetAsync("AccessToken").Result;
 
-            var loginResponseDto = JsonConvert.DeserializeObject<MobileApi.LoginJwtResponseDto>(accessToken);
+            var loginResponseDto = JsonConvert.DeserializeObject<global::MobileApi.LoginJwtResponseDto>(accessToken);
 
             // Platform code sent with the feedback: 2 on Android, 1 on every other platform.
             var platform = 1;

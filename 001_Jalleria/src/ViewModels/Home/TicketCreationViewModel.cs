@@ -288,7 +288,7 @@ namespace Jalleria.ViewModels.Home
                 if (ex.Result.Status == 401)
                 {
                     SecureStorage.Remove("AccessToken");
-                    await _navigationService.NavigateToAsync(nameof(Jalleria.Views.Account.LoginView));
+                    await _navigationService.NavigateToAsync("LoginView");
                 }
                 else
                 {

@@ -2,10 +2,10 @@ using CommunityToolkit.Maui.Alerts;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Jalleria.Extensions;
-using Jalleria.Helpers;
 using Jalleria.Resources;
 using Jalleria.Service;
 using MobileApi;
+using Newtonsoft.Json;
 using Syncfusion.Maui.ListView;
 using System.Collections.ObjectModel;
 using System.Net;
@@ -232,18 +232,22 @@ public partial class TransactionsViewModel : ObservableObject
         _httpClientFactory = httpClientFactory;
         _httpClient = _httpClientFactory.CreateClient(Constants.ApiClientName);
         // Blocks on reading the token because constructors cannot await; the bearer header is set
-        // once, so a token saved later is not picked up by this client.
+        // once, so a token saved later is not picked up by this client. The stored token is the
+        // JSON login response: its Jwt is the bearer value and its PersonId goes with each request.
         string token = SecureStorage.GetAsync("AccessToken").GetAwaiter().GetResult();
-        if (!string.IsNullOrEmpty(token))
-            _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
+        var userDetails = string.IsNullOrEmpty(token) ? null : JsonConvert.DeserializeObject<LoginJwtResponseDto>(token);
+        if (userDetails != null)
+            _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", userDetails.Jwt);
         // Default range is the last month up to now; the text fields mirror the dates for the
         // filter bar.
         DateFrom = DateTime.Now.AddMonths(-1);
         DateTo = DateTime.Now;
         DateFromText = DateTime.Now.AddMonths(-1).ToCommonFormatString();
         DateToText = DateTime.Now.ToCommonFormatString();
+        MaxDate = DateTime.Now;
+        MinDate = new DateTime(2021, 01, 01);
         Transactions = new();
-        PersonId = null;
+        PersonId = userDetails?.PersonId;
         IsListVisible = true;
 
 

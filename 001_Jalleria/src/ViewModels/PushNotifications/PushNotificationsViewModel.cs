@@ -40,7 +40,7 @@ namespace Jalleria.ViewModels.PushNotifications
 
         private async void TappedCommandMethod(object obj)
         {
-            var selected = obj as PushNotificationDetails;
+            var selected = (obj as ItemTappedEventArgs)?.DataItem as PushNotificationDetails;
 
             selected.Content = selected.Content.Replace("target=\"_blank\"","");
 

@@ -32,6 +32,8 @@ namespace Jalleria.Views.Home
         protected async override void OnAppearing()
         {
             base.OnAppearing();
+            // A notification that could not be found arrives as null and leaves the page empty.
+            if (_viewModel.Notification == null) return;
             _viewModel.PrepareHtmlContent();
             // This runs on every appearance, so returning to the page records the view again.
             await _viewModel.UpdateFeedbackForNotificaiton();
@@ -91,7 +93,7 @@ namespace Jalleria.Views.Home
             catch (Exception ex)
             {
                 _ = ex;
-                await Application.Current.MainPage.DisplayAlert("", Resources.AppResources.nastana_greska, "Ok");
+                await Application.Current.MainPage.DisplayAlert("", Jalleria.Resources.AppResources.nastana_greska, "Ok");
 
             }
         }
