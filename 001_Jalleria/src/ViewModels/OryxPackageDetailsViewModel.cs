@@ -238,7 +238,7 @@ namespace Jalleria.ViewModels
                 Cards.Clear();
 
                 
-                foreach (MobileApi.PersonCard personCard in loginJwtResponseDto.PersonCards)
+                foreach (PersonCard personCard in loginJwtResponseDto.PersonCards)
                 {
                     // The holder name is set on every card, hidden ones included, but only visible
                     // cards are offered.

@@ -3,7 +3,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Jalleria.Models.Oryx;
 using Jalleria.Service;
-using Jalleria.Service.ApiModels;
 using Newtonsoft.Json;
 using System.Collections.ObjectModel;
 
@@ -61,7 +60,7 @@ namespace Jalleria.ViewModels
 			try
 			{
 				var accessToken = await SecureStorage.GetAsync("AccessToken");
-				var payload = JsonConvert.DeserializeObject<MobileApi.LoginJwtResponseDto>(accessToken);
+				var payload = JsonConvert.DeserializeObject<global::MobileApi.LoginJwtResponseDto>(accessToken);
 
 				var buyedPackages = await _publicApiService.GetOryxBuyedPackages(int.Parse(payload.PersonId));
 

@@ -55,10 +55,9 @@ namespace Jalleria.ViewModels
 		{
 			Syncfusion.Maui.ListView.ItemTappedEventArgs pinChangedEventArgs = obj as Syncfusion.Maui.ListView.ItemTappedEventArgs;
 			var relatedPlace = pinChangedEventArgs.DataItem as SalePlace;
-			// A tapped related place replaces SalePlace on this same page. Image keeps the value
-			// set by fetchData.
-			SalePlace = await _publicApiService.GetSalePlaceById(relatedPlace.Id);
-			calculateDistances();
+			// A tapped related place replaces SalePlace, with its image, on this same page.
+			SalePlaceId = relatedPlace.Id;
+			await fetchData();
 		}
 		[RelayCommand]
 		public void Phone()
@@ -76,8 +75,8 @@ namespace Jalleria.ViewModels
 		[RelayCommand]
 		private async Task Route()
 		{
-			// The alert appears only when both coordinates are null.
-			if(SalePlace.Latitude == null && SalePlace.Longitude == null)
+			// The alert appears when either coordinate is null.
+			if(SalePlace.Latitude == null || SalePlace.Longitude == null)
 			{
 				await Application.Current.MainPage.DisplayAlert("", Resources.AppResources.lokacijata_ne_postoi, "OK");
 				return;

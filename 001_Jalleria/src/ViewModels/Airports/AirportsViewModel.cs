@@ -158,7 +158,7 @@ namespace Jalleria.ViewModels.Airports
         [RelayCommand]
         async Task CountrySelect()
         {
-            await _navigationService.NavigateToAsync($"{nameof(Views.Airports.CountriesView)}", null);
+            await _navigationService.NavigateToAsync($"{nameof(Views.CybeRoInfo.Airports.CountriesView)}", null);
         }
 
         [RelayCommand]
@@ -173,7 +173,7 @@ namespace Jalleria.ViewModels.Airports
             var nav = new Dictionary<string, object>();
             // The cities page needs the current country to list its cities.
             nav.Add("Country", SelectedCountry);
-            await _navigationService.NavigateToAsync($"{nameof(Views.Airports.CitiesView)}", nav);
+            await _navigationService.NavigateToAsync($"{nameof(Views.CybeRoInfo.Airports.CitiesView)}", nav);
         }
         public Command<object> TappedCommand { get; set; }
 
@@ -186,7 +186,7 @@ namespace Jalleria.ViewModels.Airports
 
             var nav = new Dictionary<string, object>();
             nav.Add("Airport", selectedItems);
-            await _navigationService.NavigateToAsync($"{nameof(Views.Airports.AirportDetailsView)}", nav);
+            await _navigationService.NavigateToAsync($"{nameof(Views.CybeRoInfo.Airports.AirportDetailsView)}", nav);
 
         }
 

@@ -35,10 +35,9 @@ public partial class AtmBranchDetailView : ContentPage
 
     private async void Atm_Tapped(object sender, EventArgs e)
     {
-        // The map is rebuilt from the current view-model state before the tap command runs, so it
-        // shows the state from before the command.
-        await SetupMapAsync();
+        // The tap command makes the tapped entry the shown one; the map is then rebuilt for it.
         ((Command)_viewModel.TappedCommand).Execute(e);
+        await SetupMapAsync();
     }
 
     private async Task SetupMapAsync()

@@ -1,6 +1,5 @@
 using Jalleria.Resources;
-using Jalleria.Services;
-using Jalleria.ViewModels.CybeRoInfo;
+using Jalleria.ViewModels;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
@@ -23,11 +22,43 @@ public partial class CybeRoInfo : ContentPage
 	private static readonly Color NavyGradientStart = Color.FromArgb("#031A6E");
 	private static readonly Color GradientEnd = Color.FromArgb("#009CA6");
 
-	public CybeRoInfo()
+	private readonly CybeRoInfoViewModel _viewModel;
+	private SfRotator rotator;
+	private SfPopup popup;
+
+	public CybeRoInfo(CybeRoInfoViewModel viewModel)
 	{
-       
+		// Set before InitializeComponent so every tile's command binding resolves against the
+		// view model as it is built.
+		BindingContext = _viewModel = viewModel;
         InitializeComponent();
     }
+
+	/// <summary>
+	/// Reloads on every appearance: the promotions badge, the unseen notifications count, the
+	/// referral text and the referral QR code. Only the notifications count lets its errors out
+	/// (no stored token, no answer), so it alone is caught here.
+	/// </summary>
+	protected override async void OnAppearing()
+	{
+		base.OnAppearing();
+		await _viewModel.SetNotSeenActions();
+		try
+		{
+			await _viewModel.GetPushNotifications();
+		}
+		catch (Exception ex)
+		{
+			Console.WriteLine(ex);
+		}
+		await _viewModel.SetReferalText();
+		await _viewModel.GenerateReferralQRCode();
+	}
+
+	private void ClickToShowPopup_Clicked(object sender, EventArgs e)
+	{
+		popup.Show();
+	}
 
 	private void InitializeComponent()
 	{
@@ -320,6 +351,53 @@ public partial class CybeRoInfo : ContentPage
 		rootGrid.Children.Add(menuContainer);
 
 		Content = new ScrollView { Content = rootGrid };
+	}
+
+	/// <summary>
+	/// One banner slide: the image of a CarouselModel.
+	/// </summary>
+	private object LoadRotatorItemTemplate()
+	{
+		var image = new Image { Aspect = Aspect.AspectFit };
+		image.SetBinding(Image.SourceProperty, "Image");
+		return image;
+	}
+
+	/// <summary>
+	/// The referral popup: the invite text, the QR code of the referral link and a button that
+	/// shares the link.
+	/// </summary>
+	private object LoadPopupContentTemplate()
+	{
+		var referalTextLabel = new Label
+		{
+			Style = (Style)FindAppResource("Text1"),
+			HorizontalTextAlignment = TextAlignment.Center,
+			Margin = new Thickness(10)
+		};
+		referalTextLabel.SetBinding(Label.TextProperty, "ReferalText");
+
+		var qrCodeImage = new Image
+		{
+			HeightRequest = 200,
+			WidthRequest = 200,
+			HorizontalOptions = LayoutOptions.Center
+		};
+		qrCodeImage.SetBinding(Image.SourceProperty, "QrCodeImage");
+
+		var shareButton = new SfButton
+		{
+			Text = AppResources.spodeli_link,
+			Style = (Style)FindAppResource("AuthSubmitButton"),
+			Margin = new Thickness(10)
+		};
+		shareButton.SetBinding(SfButton.CommandProperty, "ShareUriCommand");
+
+		var layout = new StackLayout { Padding = new Thickness(10) };
+		layout.Children.Add(referalTextLabel);
+		layout.Children.Add(qrCodeImage);
+		layout.Children.Add(shareButton);
+		return layout;
 	}
 
 	private static Label CreateSectionTitle(string text, Thickness margin)

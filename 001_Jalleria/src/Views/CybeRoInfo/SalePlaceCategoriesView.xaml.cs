@@ -11,7 +11,6 @@ namespace Jalleria.Views.CybeRoInfo
             BindingContext = this.viewModel = viewModel;
       
             InitializeComponent();
-            Shell.Current.Navigated += OnShellNavigated;
             
           
         }
@@ -39,6 +38,9 @@ namespace Jalleria.Views.CybeRoInfo
         protected override async void OnAppearing()
         {
             base.OnAppearing();
+            // Subscribed on each appearance, since OnDisappearing unsubscribes before the return
+            // that the handler is for.
+            Shell.Current.Navigated += OnShellNavigated;
          
              await viewModel.fetchData();
            // Turning IsActive off hides the shimmer placeholder only after fetchData completes.
