@@ -27,7 +27,7 @@ namespace Jalleria
         private IZallazoService _bluzoneService;
         private const string FirstRunKey = "HasClearedSecureStorage";
 
-        public App(INavigationService navigationService, IPublicApiService publicApiService, AppShellViewModel appShellViewModel, IZallazoService zallazoService)
+        public App(INavigationService navigationService, IPublicApiService publicApiService, AppShellViewModel appShellViewModel, IZallazoService zallazoService, ILocalizationService localizationService)
         {
             _navigationService = navigationService;
             _bluzoneService = zallazoService;
@@ -51,6 +51,8 @@ namespace Jalleria
                 SecureStorage.Remove("SeenActions");
             }
 
+            // The saved language is applied before the shell reads its texts.
+            localizationService.InitializeLanguage();
             MainPage = new AppShell(appShellViewModel);
             ClearSecureStorageIfNeeded();
         }
@@ -91,20 +93,25 @@ namespace Jalleria
         private async void Notifications_Clicked(object sender, NotificationClickedEventArgs e)
         {
             var messageBody = e.Notification.Body;
+            // A notification that carries no data opens nothing.
+            if (e.Notification.AdditionalData == null)
+                return;
             if (e.Notification.AdditionalData.ContainsKey("campaignId"))
             {
                 // AccessToken holds the serialized login response, and PersonId is read from it.
-                var token = SecureStorage.GetAsync("AccessToken").Result;
+                var token = await SecureStorage.GetAsync("AccessToken");
 
                 if (token != null)
                 {
                     var jwtToken = JsonConvert.DeserializeObject<LoginJwtResponseDto>(token);
                     var pushDetails = await _bluzoneService.GetPushNotificationsForCampaignAsync(jwtToken.PersonId, e.Notification.AdditionalData["campaignId"].ToString());
 
-                    await _navigationService.NavigateToAsync("PushNotificationDetailsView", new Dictionary<string, object>
-                    {
-                        {"Notification", pushDetails }
-                    });
+                    // The gateway answers no details for a campaign it does not know.
+                    if (pushDetails != null)
+                        await _navigationService.NavigateToAsync("PushNotificationDetailsView", new Dictionary<string, object>
+                        {
+                            {"Notification", pushDetails }
+                        });
                 }
                 else
                 {
@@ -117,7 +124,9 @@ namespace Jalleria
             {
                 // With no campaignId, the payload is read by position: the second entry is the
                 // notification type and the first is the item id, so the sender must keep that key
-                // order.
+                // order. Without both entries there is nothing to open.
+                if (e.Notification.AdditionalData.Count < 2)
+                    return;
                 string notificationType = e.Notification.AdditionalData.ToList()[1].Value.ToString(); 
                 string id = e.Notification.AdditionalData.ToList()[0].Value.ToString();
               
@@ -138,16 +147,17 @@ namespace Jalleria
                 {
                     var newsList = await _publicApiService.GetNews();
 
-                    // If no news item matches the id, null is passed to the details view.
+                    // If no news item matches the id, nothing is opened.
                     News news = newsList.Find(x =>
                     {
                         return x.Id.ToString() == id;
                     });
 
-                    await _navigationService.NavigateToAsync("NewsDetailsView", new Dictionary<string, object>
-                    {
-                        {"News", news }
-                    });
+                    if (news != null)
+                        await _navigationService.NavigateToAsync("NewsDetailsView", new Dictionary<string, object>
+                        {
+                            {"News", news }
+                        });
                 }
             }
 

@@ -1,6 +1,6 @@
 using CommunityToolkit.Maui.Alerts;
 using CommunityToolkit.Maui.Core;
-using Jalleria.Services;
+using Jalleria.Resources;
 using Jalleria.ViewModels;
 using Jalleria.Views;
 using Jalleria.Views.Authentication;
@@ -16,17 +16,23 @@ using Jalleria.Views.Home;
 using Jalleria.Views.Home.Cashback;
 using Jalleria.Views.PushNotificaitons;
 using Jalleria.Views.SideMenuViews;
-using Jalleria.Views.Statements.Deliver;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Media;
 using MobileApi;
 using Newtonsoft.Json;
+using Syncfusion.Maui.Buttons;
+using Syncfusion.Maui.Core;
+using Syncfusion.Maui.Popup;
+// Essentials' Contact is imported everywhere too; the shell's Contact is the side-menu page.
+using Contact = Jalleria.Views.SideMenuViews.Contact;
 
 namespace Jalleria;
 
 public partial class AppShell : Shell
 {
     private readonly AppShellViewModel _viewModel;
+    private SfPopup popup;
+    private SfPopup popupSuccessMessage;
 
     protected override async void OnAppearing()
     {
@@ -146,6 +152,214 @@ public partial class AppShell : Shell
         BindingContext = appShellViewModel;
         _viewModel = appShellViewModel;
     }
+
+    /// <summary>
+    /// The shell is built in code. The popups are added to the flyout header so they live in
+    /// the visual tree, and the login content has the flyout disabled while the tab bar enables
+    /// it.
+    /// </summary>
+    private void InitializeComponent()
+    {
+        FlyoutBehavior = FlyoutBehavior.Flyout;
+
+        object FindResource(string key) => Resources.TryGetValue(key, out var value) ? value : Application.Current.Resources[key];
+
+        static PopupStyle CreatePopupStyle() => new PopupStyle
+        {
+            PopupBackground = new SolidColorBrush(Color.FromArgb("#EDEEF0")),
+            CornerRadius = new CornerRadius(10),
+            OverlayColor = new SolidColorBrush(Color.FromArgb("#55000000")),
+            HeaderFontFamily = "Montserrat_Bold",
+            HeaderFontSize = 18
+        };
+
+        var photoAvatar = new SfAvatarView
+        {
+            ContentType = ContentType.Custom,
+            AvatarSize = AvatarSize.Medium,
+            HorizontalOptions = LayoutOptions.Center,
+            WidthRequest = 80,
+            HeightRequest = 80,
+            CornerRadius = new CornerRadius(90)
+        };
+        photoAvatar.SetBinding(VisualElement.IsVisibleProperty, "HasPhoto");
+        photoAvatar.SetBinding(SfAvatarView.ImageSourceProperty, "CapturedImage");
+        var photoTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
+        photoTap.Tapped += ClickToShowPopup_Clicked;
+        photoAvatar.GestureRecognizers.Add(photoTap);
+
+        var initialsAvatar = new SfAvatarView
+        {
+            ContentType = ContentType.Initials,
+            InitialsType = InitialsType.DoubleCharacter,
+            InitialsColor = (Color)FindResource("jalleria_blue"),
+            Background = Brush.White,
+            AvatarSize = AvatarSize.Medium,
+            HorizontalOptions = LayoutOptions.Center,
+            WidthRequest = 80,
+            HeightRequest = 80,
+            CornerRadius = new CornerRadius(90)
+        };
+        initialsAvatar.SetBinding(VisualElement.IsVisibleProperty, "HasInitials");
+        initialsAvatar.SetBinding(SfAvatarView.AvatarNameProperty, "FullName");
+        var initialsTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
+        initialsTap.Tapped += ClickToShowPopup_Clicked;
+        initialsAvatar.GestureRecognizers.Add(initialsTap);
+
+        var fullNameLabel = new Label
+        {
+            TextColor = Colors.White,
+            VerticalTextAlignment = TextAlignment.Center,
+            VerticalOptions = LayoutOptions.CenterAndExpand,
+            FontSize = 18,
+            Margin = new Thickness(0, 15, 0, 0)
+        };
+        fullNameLabel.SetBinding(Label.TextProperty, "FullName");
+
+        var usernameLabel = new Label
+        {
+            TextColor = Colors.White,
+            VerticalTextAlignment = TextAlignment.Center,
+            VerticalOptions = LayoutOptions.CenterAndExpand,
+            FontSize = 14,
+            Margin = new Thickness(0, 0, 0, 15)
+        };
+        usernameLabel.SetBinding(Label.TextProperty, "Username");
+
+        popup = new SfPopup
+        {
+            AutoSizeMode = PopupAutoSizeMode.Height,
+            ShowCloseButton = true,
+            HeaderTitle = AppResources.avatar_pupup_header,
+            PopupStyle = CreatePopupStyle(),
+            ContentTemplate = CreatePhotoSourceTemplate()
+        };
+
+        popupSuccessMessage = new SfPopup
+        {
+            AutoSizeMode = PopupAutoSizeMode.Height,
+            ShowCloseButton = false,
+            HeaderTitle = "",
+            PopupStyle = CreatePopupStyle(),
+            ContentTemplate = ProfilePictureSuccessTemplate
+        };
+
+        var header = new StackLayout
+        {
+            Padding = new Thickness(10),
+            Orientation = StackOrientation.Vertical,
+            Background = new LinearGradientBrush
+            {
+                EndPoint = new Point(0, 1),
+                GradientStops =
+                {
+                    new GradientStop { Color = Color.FromArgb("#031A6E"), Offset = 0 },
+                    new GradientStop { Color = Color.FromArgb("#009CA6"), Offset = 1 }
+                }
+            }
+        };
+        header.Children.Add(new StackLayout
+        {
+            Orientation = StackOrientation.Horizontal,
+            Children = { photoAvatar, initialsAvatar }
+        });
+        header.Children.Add(fullNameLabel);
+        header.Children.Add(usernameLabel);
+        header.Children.Add(popup);
+        header.Children.Add(popupSuccessMessage);
+        FlyoutHeader = header;
+
+        var versionLabel = new Label
+        {
+            HorizontalOptions = LayoutOptions.Center,
+            VerticalOptions = LayoutOptions.CenterAndExpand,
+            FontSize = 13,
+            TextColor = Colors.Black
+        };
+        versionLabel.SetBinding(Label.TextProperty, "AppVersion");
+
+        var footer = new StackLayout { Padding = new Thickness(10, 0, 10, 0) };
+        footer.Children.Add(new Image
+        {
+            Source = ImageSource.FromFile("jalleria_logo.png"),
+            HorizontalOptions = LayoutOptions.Center,
+            Aspect = Aspect.AspectFit,
+            HeightRequest = 50,
+            WidthRequest = 150,
+            VerticalOptions = LayoutOptions.Center,
+            Margin = new Thickness(0)
+        });
+        footer.Children.Add(versionLabel);
+        FlyoutFooter = footer;
+
+        ItemTemplate = CreateItemTemplate();
+        MenuItemTemplate = CreateItemTemplate();
+
+        var loginContent = new ShellContent
+        {
+            Route = "LoginView",
+            Title = "Login",
+            Style = (Style)FindResource("MyBaseShellStyle"),
+            ContentTemplate = new DataTemplate(typeof(LoginView)),
+            FlyoutItemIsVisible = false
+        };
+        Shell.SetFlyoutBehavior(loginContent, FlyoutBehavior.Disabled);
+        Items.Add(loginContent);
+
+        var homeContent = new ShellContent
+        {
+            Route = "home",
+            Icon = ImageSource.FromFile("jalleria_svg"),
+            Title = "MyJalleria",
+            ContentTemplate = new DataTemplate(typeof(HomeView))
+        };
+        Shell.SetFlyoutBehavior(homeContent, FlyoutBehavior.Flyout);
+
+        var tabBar = new TabBar
+        {
+            Style = (Style)FindResource("MyBaseShellStyle"),
+            Route = "home"
+        };
+        tabBar.Items.Add(homeContent);
+        tabBar.Items.Add(new ShellContent
+        {
+            Route = "CybeRoInfo",
+            Icon = ImageSource.FromFile("hub_icon_svg"),
+            Title = "Hub",
+            ContentTemplate = new DataTemplate(typeof(Views.CybeRoInfo.CybeRoInfo))
+        });
+        Items.Add(tabBar);
+        // A shell built after a login (the token is stored) opens on the home tab, not on the
+        // login page that comes first.
+        if (SecureStorage.GetAsync("AccessToken").Result != null)
+        {
+            CurrentItem = tabBar;
+        }
+
+        void AddMenuItem(string text, string icon, EventHandler clicked)
+        {
+            var menuItem = new MenuFlyoutItem
+            {
+                Text = text,
+                IconImageSource = ImageSource.FromFile(icon)
+            };
+            menuItem.Clicked += clicked;
+            Items.Add(menuItem);
+        }
+
+        AddMenuItem(AppResources.doma, "side_home_svg", Home_OnClicked);
+        AddMenuItem(AppResources.vtor_stepen_na_verifikacija, "side_fingerprint_svg", SecondFactorAuth_OnClicked);
+        AddMenuItem(AppResources.jazik, "side_language_svg", Laguage_OnClicked);
+        AddMenuItem(AppResources.instructions, "side_manual_svg", Instructions_OnClicked);
+        AddMenuItem(AppResources.promena_licni_podatoci, "side_personal_data_svg", ChangePersonalDataClicked);
+        AddMenuItem(AppResources.za_nas, "side_about_svg", About_OnClicked);
+        AddMenuItem(AppResources.tarifnik, "side_menu_tafirnik_svg", TarriffBook_OnClicked);
+        AddMenuItem(AppResources.kontakt, "side_contact_svg", Contact_OnClicked);
+        AddMenuItem(AppResources.prijavi_problem, "side_contact_svg", ReportProblem_OnClicked);
+        AddMenuItem(AppResources.elektronski_asistent, "chatbot_svg", Chatbot_OnClicked);
+        AddMenuItem(AppResources.odjava, "side_logout_svg", Logout_OnClicked);
+    }
+
     private void ClickToShowPopup_Clicked(object sender, EventArgs e)
     {
         popup.Show();
@@ -206,8 +420,7 @@ public partial class AppShell : Shell
     
     private async void TarriffBook_OnClicked(object sender, EventArgs e)
     {
-        // The fee tariff opens outside the app through the system launcher, not as a shell route.
-        await Launcher.Default.OpenAsync(new Uri("https://cardissuer.example/tarifnik/"));
+        await Shell.Current.GoToAsync(nameof(TariffBook));
         Shell.Current.FlyoutIsPresented = false;
     }
 
@@ -241,7 +454,7 @@ public partial class AppShell : Shell
                     var localFilePath = Path.Combine(FileSystem.CacheDirectory, photo.FileName);
 
                     using var sourceStream = await photo.OpenReadAsync();
-                    using var localFileStream = File.OpenWrite(localFilePath);
+                    using var localFileStream = File.Create(localFilePath);
 
                     await sourceStream.CopyToAsync(localFileStream);
                     // The name is stored only after the copy has finished. A stored name therefore
@@ -306,7 +519,7 @@ public partial class AppShell : Shell
                     var localFilePath = Path.Combine(FileSystem.CacheDirectory, photo.FileName);
 
                     using var sourceStream = await photo.OpenReadAsync();
-                    using var localFileStream = File.OpenWrite(localFilePath);
+                    using var localFileStream = File.Create(localFilePath);
 
                     await sourceStream.CopyToAsync(localFileStream);
                     await SecureStorage.SetAsync("photoFile", photo.FileName);
@@ -356,7 +569,140 @@ public partial class AppShell : Shell
         }
         return base.OnBackButtonPressed();
     }
-    
 
-    
+    #region Photo Data Templates
+
+    private DataTemplate CreatePhotoSourceTemplate()
+    {
+        // The factory runs each time the template is inflated, so every popup gets new buttons and
+        // fresh Clicked subscriptions rather than sharing one set.
+        return new DataTemplate(() =>
+        {
+            SfButton cameraButton = new()
+            {
+                Background = Brush.White,
+                StrokeThickness = 0,
+                TextColor = Colors.Black,
+                Text = AppResources.kamera,
+                VerticalOptions = LayoutOptions.CenterAndExpand,
+                WidthRequest = 100
+            };
+            cameraButton.Clicked += TakePhoto;
+
+            // Only this button has a left margin, which leaves a 10-unit gap between the two
+            // buttons.
+            SfButton galleryButton = new()
+            {
+                Background = Brush.White,
+                StrokeThickness = 0,
+                TextColor = Colors.Black,
+                Text = AppResources.galerija,
+                VerticalOptions = LayoutOptions.CenterAndExpand,
+                Margin = new Thickness(10, 0, 0, 0),
+                WidthRequest = 100
+            };
+            galleryButton.Clicked += PickPhoto;
+
+            StackLayout buttonStack = new()
+            {
+                Padding = new Thickness(20, 5, 20, 30),
+                Orientation = StackOrientation.Horizontal,
+                HorizontalOptions = LayoutOptions.CenterAndExpand,
+                Children =
+                {
+                    cameraButton,
+                    galleryButton
+                }
+            };
+
+            return buttonStack;
+        });
+    }
+
+    #endregion
+
+    /// <summary>
+    /// Each read builds a new DataTemplate, and its factory creates a fresh layout and label every
+    /// time the template is instantiated.
+    /// </summary>
+    internal static DataTemplate ProfilePictureSuccessTemplate => new DataTemplate(() =>
+    {
+        var layout = new StackLayout
+        {
+            Padding = new Thickness(20, 5, 20, 30),
+            Orientation = StackOrientation.Horizontal,
+            HorizontalOptions = LayoutOptions.CenterAndExpand
+        };
+
+        layout.Children.Add(new Label
+        {
+            VerticalOptions = LayoutOptions.CenterAndExpand,
+            VerticalTextAlignment = TextAlignment.Center,
+            FontSize = 15,
+            FontAttributes = FontAttributes.Bold,
+            Text = AppResources.success_profile_picture,
+            Margin = new Thickness(0, 0, 0, 10)
+        });
+
+        return layout;
+    });
+
+    private DataTemplate CreateItemTemplate()
+    {
+        // The factory runs once per menu item, so each entry gets its own views and bindings.
+        return new DataTemplate(() =>
+        {
+            var icon = new Image { VerticalOptions = LayoutOptions.Center };
+            icon.SetBinding(Image.SourceProperty, "Icon");
+
+            var titleStyle = new Style(typeof(Label))
+            {
+                BasedOn = FindResource("Text13") as Style
+            };
+            // The log-out entry turns red only when its Title exactly equals
+            // AppResources.odjava for the current culture, so a title that differs from that
+            // resource text keeps the default color.
+            var logoutTrigger = new DataTrigger(typeof(Label))
+            {
+                Binding = new Binding("Title"),
+                Value = AppResources.odjava
+            };
+            logoutTrigger.Setters.Add(new Setter { Property = Label.TextColorProperty, Value = Color.FromArgb("#E53935") });
+            titleStyle.Triggers.Add(logoutTrigger);
+
+            var title = new Label
+            {
+                Margin = new Thickness(30, 0, 0, 0),
+                FontAttributes = FontAttributes.Bold,
+                VerticalOptions = LayoutOptions.Center,
+                Style = titleStyle
+            };
+            title.SetBinding(Label.TextProperty, "Title");
+
+            var row = new StackLayout { Padding = new Thickness(7), Orientation = StackOrientation.Horizontal };
+            row.Children.Add(icon);
+            row.Children.Add(title);
+
+            var divider = new BoxView { Style = FindResource("Divider1") as Style };
+
+            var container = new StackLayout { Orientation = StackOrientation.Vertical };
+            container.Children.Add(row);
+            container.Children.Add(divider);
+            return container;
+        });
+    }
+
+    /// <summary>
+    /// This checks the shell's own resources before the application's and returns null when
+    /// neither has the key. The callers' "as Style" then gives null, and the label or divider
+    /// falls back to default styling.
+    /// </summary>
+    private object FindResource(string key)
+    {
+        if (Resources.TryGetValue(key, out var value))
+            return value;
+        if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out value))
+            return value;
+        return null;
+    }
 }

@@ -243,7 +243,7 @@ public static class MauiProgram
         mauiAppBuilder.Services.AddTransient<CardActivationView>();
         mauiAppBuilder.Services.AddTransient<CardLimitView>();
         mauiAppBuilder.Services.AddTransient<TicketCreationView>();
-        mauiAppBuilder.Services.AddTransient<Contact>();
+        mauiAppBuilder.Services.AddTransient<Views.SideMenuViews.Contact>();
         mauiAppBuilder.Services.AddTransient<Instructions>();
         // The LanguagePicker alias points here to the side-menu page, not any other type with that
         // name.

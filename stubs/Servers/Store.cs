@@ -27,6 +27,10 @@ public sealed class Store
     public JsonArray ServiceCategories { get; set; }
     public JsonArray IncidentCategories { get; set; }
     public JsonArray Lounges { get; set; }
+    /// <summary>
+    /// The tariff book's rows (name, fee), shown on the issuer's site.
+    /// </summary>
+    public JsonArray Tariffs { get; set; }
     public DiscoverClient Discover { get; set; }
     public Dictionary<string, string> InviteFriendText { get; set; }
 

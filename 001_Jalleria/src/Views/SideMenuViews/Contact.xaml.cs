@@ -61,8 +61,7 @@ public partial class Contact
     {
         try
         {
-            Label tappedLabel = (Label)sender;
-            Launcher.OpenAsync(new Uri("tel:" + tappedLabel.Text));
+            Launcher.OpenAsync(new Uri("tel:" + ((TappedEventArgs)e).Parameter));
         }
         catch (Exception ex)
         {
@@ -71,15 +70,14 @@ public partial class Contact
     }
     
     /// <summary>
-    /// Shared by the e-mail, corruption-report and data-protection labels. Each label's text must
-    /// be a bare address to form a valid mailto URI.
+    /// Shared by the e-mail, corruption-report and data-protection labels. Each label hands over
+    /// its address (the *_param resource) as the tap's parameter.
     /// </summary>
     public void OnLabelTapped2(object sender, EventArgs e)
     {
         try
         {
-            Label tappedLabel = (Label)sender;
-            Launcher.OpenAsync(new Uri("mailto:" + tappedLabel.Text));
+            Launcher.OpenAsync(new Uri("mailto:" + ((TappedEventArgs)e).Parameter));
         }
         catch (Exception ex)
         {

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using Jalleria.Models;
 using Jalleria.ViewModels.SideMenuViewModels;
 using Microsoft.Maui.Controls.Shapes;
 
