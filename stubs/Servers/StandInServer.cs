@@ -72,6 +72,7 @@ public sealed class StandInServer : IDisposable
         PushApi.Map(app, store);
         DiscoverApi.Map(app, store);
         SideMenuApi.Map(app, store);
+        TransactionsApi.Map(app, store);
 
         app.Start();
         return new StandInServer(app, store);
