@@ -31,6 +31,10 @@ public sealed class Store
     /// </summary>
     public Dictionary<string, string> MerchantGroups { get; set; } = new();
     public JsonArray Lounges { get; set; }
+    /// <summary>
+    /// The tariff book's rows (name, fee), shown on the issuer's site.
+    /// </summary>
+    public JsonArray Tariffs { get; set; }
     public DiscoverClient Discover { get; set; }
     public Dictionary<string, string> InviteFriendText { get; set; }
 
