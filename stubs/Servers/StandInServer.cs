@@ -71,6 +71,7 @@ public sealed class StandInServer : IDisposable
         PortalApi.Map(app, store);
         PushApi.Map(app, store);
         DiscoverApi.Map(app, store);
+        AuthenticationApi.Map(app, store);
 
         app.Start();
         return new StandInServer(app, store);

@@ -3,10 +3,6 @@ using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Jalleria.Common;
-using Jalleria.DTOs.Requests;
-using Jalleria.DTOs.Responses;
-using Jalleria.Helpers;
-using Jalleria.Pages;
 using Jalleria.Resources;
 using Jalleria.Service;
 using MobileApi;
@@ -24,7 +20,7 @@ using Syncfusion.Maui.Picker;
 
 namespace Jalleria.ViewModels
 {
-    public partial class LoginPinViewModel : ObservableObject
+    public partial class LoginPinViewModel : ObservableObject, IWelcomeViewModel
     {
         private readonly INavigationService _navigationService;
         private readonly IHttpClientFactory _httpClientFactory;
@@ -85,7 +81,7 @@ namespace Jalleria.ViewModels
                 LoginRequestDto loginRequest = new LoginRequestDto();
                 loginRequest.Email = username;
                 loginRequest.Password = password;
-                var apiclient = new swaggerClient("https://api.cardservice.example/", _httpClient);
+                var apiclient = new swaggerClient("https://api.cardservices.example/", _httpClient);
                 try
                 {
                     LoginJwtResponseDto jwtToken = await apiclient.LoginAsync(loginRequest);

@@ -19,7 +19,7 @@ using Jalleria.Extensions;
 
 namespace Jalleria.ViewModels
 {
-    public partial class LoginViewModel : ObservableObject
+    public partial class LoginViewModel : ObservableObject, IWelcomeViewModel
     {
         private HttpClient _httpClient
         {
@@ -135,7 +135,7 @@ namespace Jalleria.ViewModels
                 return;
             }
             
-            var mobileApiClient = new MobileApi.swaggerClient("https://api.cardservices.example/", _httpClient);
+            var mobileApiClient = new swaggerClient("https://api.cardservices.example/", _httpClient);
 
             var requestLoginDto = new LoginRequestDto { Email = Email, Password = Password };
             try
@@ -162,9 +162,8 @@ namespace Jalleria.ViewModels
                 var source = new CancellationTokenSource();
                 string message = "";
                 // The first message of the first error becomes a resource key. For example, code 5
-                // gives "error_201_5". If no such resource exists, the raw key is shown. An empty
-                // Errors collection makes First throw out of this handler.
-                if(exceptionResponse.Result.Errors != null)
+                // gives "error_201_5". If no such resource exists, the raw key is shown.
+                if(exceptionResponse.Result.Errors != null && exceptionResponse.Result.Errors.Count > 0)
                 {
                     var error =exceptionResponse.Result.Errors.First().Value.First();
                     message = "error_201_" + error;
@@ -272,7 +271,7 @@ namespace Jalleria.ViewModels
                     {
                         var username = await SecureStorage.GetAsync("Username");
                         var password = await SecureStorage.GetAsync("Password");
-                        var mobileApiClient = new MobileApi.swaggerClient("https://api.cardservices.example/", _httpClient);
+                        var mobileApiClient = new swaggerClient("https://api.cardservices.example/", _httpClient);
 
                         var requestLoginDto = new LoginRequestDto { Email = username, Password = password };
 
@@ -292,7 +291,7 @@ namespace Jalleria.ViewModels
                             if(ex.Message.Contains("Bad Credentials"))
                             {
                                 SecureStorage.Remove("Biometric");
-                                await _navigationService.NavigateToAsync("LoginView");
+                                await _navigationService.NavigateToAsync("//LoginView");
                                 return;
                             }
                             var source = new CancellationTokenSource();
@@ -347,14 +346,14 @@ namespace Jalleria.ViewModels
         }
 
         /// <summary>
-        /// Expects Syncfusion ItemTappedEventArgs; any other argument throws a
-        /// NullReferenceException. IsSelected marks are not updated here; the rebuilt shell picks
-        /// up the new language.
+        /// Takes Syncfusion ItemTappedEventArgs from the language list or the LanguageItem of a
+        /// tapped flag. IsSelected marks are not updated here; the rebuilt shell picks up the new
+        /// language.
         /// </summary>
         private void TappedCommandMethod(object obj)
         {
             // Example code that shows how to access the tapped data item field.
-            var selectedLanguage = (obj as Syncfusion.Maui.ListView.ItemTappedEventArgs).DataItem as LanguageItem;
+            var selectedLanguage = (obj as Syncfusion.Maui.ListView.ItemTappedEventArgs)?.DataItem as LanguageItem ?? obj as LanguageItem;
 
             _localizationService.SetLanguage(selectedLanguage);
 

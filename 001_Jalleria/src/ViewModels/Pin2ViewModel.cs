@@ -47,8 +47,8 @@ public partial class Pin2ViewModel : ObservableObject
 		else
 		{
 			await _alertService.ShowAlertAsync("", Resources.AppResources.pin_no_match, "OK");
-			// On a mismatch nothing is saved and the flow moves to "TwoFactorAuthentication".
-			await _navigationService.NavigateToAsync("TwoFactorAuthentication", null);
+			// On a mismatch nothing is saved and the flow goes back past PinView to "TwoFactorAuthentication".
+			await _navigationService.NavigateToAsync("../..", null);
 		}
 	}	
 	[RelayCommand]

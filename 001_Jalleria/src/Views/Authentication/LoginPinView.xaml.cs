@@ -19,41 +19,42 @@ public partial class LoginPinView : ContentPage
     }
     protected override async void OnAppearing()
     {
-        await SetUpPhoto();
+        await SetUpPhoto(_viewModel, _localizationService.GetLanguage().LocalizationLabel);
     }
 
     /// <summary>
-    /// Chooses photo or initials avatar and builds the greeting; any storage or file-read failure
-    /// falls back to initials rather than failing the page.
+    /// Chooses photo or initials avatar and builds the greeting in the given language (the login
+    /// page greets the same way); any storage or file-read failure falls back to initials rather
+    /// than failing the page.
     /// </summary>
-    private async Task SetUpPhoto()
+    internal static async Task SetUpPhoto(IWelcomeViewModel viewModel, string language)
     {
         try
         {
             var photo = await SecureStorage.GetAsync("photoFile");
             if (photo != null)
             {
-                _viewModel.HasPhoto = true;
-                _viewModel.HasInitials = false;
+                viewModel.HasPhoto = true;
+                viewModel.HasInitials = false;
                 string filePath = Path.Combine(FileSystem.CacheDirectory, photo);
                 var fileBytes = File.ReadAllBytes(filePath);
                 // The bytes are read once, and the factory opens a fresh MemoryStream over them
                 // each time the image source is loaded.
                 ImageSource s = ImageSource.FromStream(() => new MemoryStream(fileBytes));
-                _viewModel.CapturedImage = s;
+                viewModel.CapturedImage = s;
             }
             else
             {
-                _viewModel.HasPhoto = false;
-                _viewModel.HasInitials = true;
+                viewModel.HasPhoto = false;
+                viewModel.HasInitials = true;
             }
 
         }
 
         catch (Exception)
         {
-            _viewModel.HasPhoto = false;
-            _viewModel.HasInitials = true;
+            viewModel.HasPhoto = false;
+            viewModel.HasInitials = true;
         }
 
 
@@ -70,13 +71,12 @@ public partial class LoginPinView : ContentPage
                 firstName = splitName[0];
             }
         }
-        LanguageItem selectedLanguage = _localizationService.GetLanguage();
-        if (selectedLanguage.LocalizationLabel == "SQ")
+        if (language == "SQ")
         {
             firstName = Helper.ConvertToLatin(firstName);
         }
         String welcomeMessage = "";
-        if (selectedLanguage.LocalizationLabel == "SQ")
+        if (language == "SQ")
         {
             welcomeMessage = Jalleria.Resources.AppResources_SQ.dobredojdovte;
         }
@@ -89,13 +89,13 @@ public partial class LoginPinView : ContentPage
         // ends with "!".
         if(firstName == null)
         {
-            _viewModel.HasInitials = false;
-            _viewModel.WelcomeMessage = welcomeMessage + "!";
+            viewModel.HasInitials = false;
+            viewModel.WelcomeMessage = welcomeMessage + "!";
         }
         else
         {
-            _viewModel.FullName = organizationName;
-            _viewModel.WelcomeMessage = welcomeMessage + ", " + firstName;
+            viewModel.FullName = organizationName;
+            viewModel.WelcomeMessage = welcomeMessage + ", " + firstName;
         }
         
     }

@@ -1,8 +1,10 @@
 using CommunityToolkit.Maui.Behaviors;
 using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Maui.Extensions;
-using Jalleria.ViewModels.Authentication;
+using Jalleria.ViewModels;
 using Microsoft.Maui.Graphics;
+using Syncfusion.Maui.Buttons;
+using Syncfusion.Maui.ListView;
 using Syncfusion.Maui.Popup;
 
 namespace Jalleria.Views.Authentication;
@@ -14,6 +16,37 @@ public partial class LoginView : ContentPage
 		InitializeComponent();
 	}
 
+	public LoginView(LoginViewModel bindingContext)
+	{
+		InitializeComponent();
+
+		BindingContext = bindingContext;
+	}
+
+	/// <summary>
+	/// Greets the stored user, opens registration when the personal-data change asked for it, then
+	/// offers the fingerprint or PIN sign-in chosen as second factor.
+	/// </summary>
+	protected override async void OnAppearing()
+	{
+		base.OnAppearing();
+		Shell.SetNavBarIsVisible(this, false);
+		if (BindingContext is LoginViewModel viewModel)
+		{
+			await LoginPinView.SetUpPhoto(viewModel, viewModel.GetLanguage());
+			await viewModel.checkIsRegisterFromChangePersonalData();
+			await viewModel.checkSecondFactor();
+		}
+	}
+
+    
+    protected override bool OnBackButtonPressed()
+    {
+        // Returning true marks the back press as handled, so the hardware back button never leaves
+        // this screen.
+        return true;
+    }
+
     /// <summary>
     /// Opens the language-choice popup from the title-bar image button declared in LoginView.xaml.
     /// </summary>
@@ -23,4 +56,105 @@ public partial class LoginView : ContentPage
         popup!.Show();
     }
 
+    /// <summary>
+    /// Switches to the language whose flag was tapped in the language popup.
+    /// </summary>
+    private void OnLanguageImageButtonClicked(object sender, TappedEventArgs e)
+    {
+        var flag = ((sender as ImageButton)?.Source as FileImageSource)?.File;
+        var viewModel = (LoginViewModel)BindingContext;
+        var language = viewModel.Languages.FirstOrDefault(l => l.FlagResource == flag);
+        popup.Dismiss();
+        if (language != null)
+        {
+            viewModel.TappedCommand.Execute(language);
+        }
+    }
+
+	private DataTemplate CreateLanguagesTemplate()
+	{
+		return new DataTemplate(() =>
+		{
+			var languagesList = new SfListView
+			{
+				AutoFitMode = AutoFitMode.Height,
+				ItemTemplate = CreateLanguageItemTemplate()
+			};
+			// These paths resolve against whatever binding context the created view inherits.
+			languagesList.SetBinding(SfListView.ItemsSourceProperty, "Languages");
+			languagesList.SetBinding(SfListView.TapCommandProperty, "TappedCommand");
+
+			var languagesStack = new StackLayout
+			{
+				Orientation = StackOrientation.Vertical,
+				Padding = new Thickness(5),
+				HorizontalOptions = LayoutOptions.FillAndExpand
+			};
+			languagesStack.Children.Add(languagesList);
+
+			// The page's own "Frame1" style wins; otherwise the application's is used, whose
+			// indexer throws if the key is missing there too.
+			var languagesFrame = new Frame
+			{
+				Style = Resources.TryGetValue("Frame1", out var frameStyle)
+					? (Style)frameStyle
+					: (Style)Application.Current.Resources["Frame1"],
+				VerticalOptions = LayoutOptions.CenterAndExpand,
+				HorizontalOptions = LayoutOptions.FillAndExpand,
+				Content = languagesStack
+			};
+
+			var container = new StackLayout
+			{
+				Padding = new Thickness(5),
+				Orientation = StackOrientation.Vertical
+			};
+			container.Children.Add(languagesFrame);
+
+			return container;
+		});
+	}
+
+    private DataTemplate CreateLanguageItemTemplate() => loadDataTemplate;
+
+    /// <summary>
+    /// The factory runs once per displayed row, and bindings resolve against that row's item, which
+    /// must expose FlagResource, DisplayLabel and IsSelected.
+    /// </summary>
+    DataTemplate loadDataTemplate = new DataTemplate(() => {
+
+        StackLayout stackLayout = new StackLayout();
+        stackLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
+        stackLayout.Margin = new Thickness(0, 10, 0, 0);
+        Image image = new Image();
+        image.StyleId = "image";
+        image.SetBinding(Image.SourceProperty, new Binding("FlagResource"));
+        image.VerticalOptions = LayoutOptions.Center;
+        image.WidthRequest = 40;
+        image.HeightRequest = 40;
+        image.HorizontalOptions = LayoutOptions.Start;
+        stackLayout.Children.Add(image);
+        Label label = new Label();
+        label.SetBinding(Label.TextProperty, new Binding("DisplayLabel"));
+        label.Margin = new Thickness(10);
+        label.FontAttributes = FontAttributes.Bold;
+        label.FontSize = 14;
+        label.LineBreakMode = LineBreakMode.TailTruncation;
+        // The expanding label takes the spare width and pushes the check mark to the row's end.
+        // Long names end in an ellipsis instead of wrapping.
+        label.HorizontalOptions = LayoutOptions.StartAndExpand;
+        label.VerticalOptions = LayoutOptions.Center;
+        stackLayout.Children.Add(label);
+        Image selectedIcon = new Image();
+        selectedIcon.Source = ImageSource.FromFile("check.png");
+        selectedIcon.VerticalOptions = LayoutOptions.Center;
+        // The check mark follows IsSelected only if the item raises property-change notifications.
+        selectedIcon.SetBinding(Image.IsVisibleProperty, new Binding("IsSelected"));
+        selectedIcon.WidthRequest = 30;
+        selectedIcon.HeightRequest = 30;
+        selectedIcon.HorizontalOptions = LayoutOptions.End;
+        stackLayout.Children.Add(selectedIcon);
+        stackLayout.Orientation = Microsoft.Maui.Controls.StackOrientation.Horizontal;
+        return stackLayout;
+    });
 }
