@@ -35,7 +35,9 @@ using Maui.GoogleMaps.Hosting;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Maui.LifecycleEvents;
+#if ANDROID
 using Plugin.Firebase.Core.Platforms.Android;
+#endif
 using PINView.Maui;
 using Syncfusion.Maui.Core.Hosting;
 using Syncfusion.Maui.ListView;
@@ -52,6 +54,35 @@ namespace Jalleria;
 /// </summary>
 public static class MauiProgram
 {
+    /// <summary>
+    /// Builds the app: App as the application, the libraries' start-up calls, the fonts the pages
+    /// name, version tracking (App reads IsFirstLaunchEver) and the registrations below.
+    /// </summary>
+    public static MauiApp CreateMauiApp()
+    {
+        var builder = MauiApp.CreateBuilder();
+        builder
+            .UseMauiApp<App>()
+            .UseMauiCommunityToolkit()
+            .ConfigureSyncfusionCore()
+#if IOS
+            .UseGoogleMaps(Constants.Key_GoogleMapsIOS)
+#else
+            .UseGoogleMaps()
+#endif
+            .ConfigureEssentials(essentials => essentials.UseVersionTracking())
+            .ConfigureFonts(fonts => fonts.AddFont("Montserrat-Bold.ttf", "Montserrat_Bold"))
+            .RegisterServices()
+            .RegisterViewModels()
+            .RegisterViews();
+#if ANDROID
+        builder.RegisterFirebase();
+#endif
+
+        return builder.Build();
+    }
+
+#if ANDROID
     /// <summary>
     /// Ties Firebase startup to the Android activity's OnCreate, because CrossFirebase needs a live
     /// activity and none exists while the builder runs.
@@ -71,6 +102,7 @@ public static class MauiProgram
         // Returns the same builder so the call can be chained with the other Register methods.
         return builder;
     }
+#endif
 
     /// <summary>
     /// Registers app services and named HTTP clients. Transient API services get a new instance on
