@@ -70,6 +70,13 @@ internal sealed class Display
             case TimePicker picker:
                 Add($"time {Path(picker, TimePicker.TimeProperty)}: {picker.Time}", new Item { Pick = choice => picker.Time = TimeSpan.Parse(choice) });
                 return;
+            case CarouselView carousel:
+                var items = carousel.ItemsSource?.Cast<object>().ToList() ?? new();
+                var texts = items.Select(item => ItemText(carousel, item)).ToList();
+                var current = items.IndexOf(carousel.CurrentItem);
+                Add($"carousel {Path(carousel, ItemsView.ItemsSourceProperty)}: [{string.Join(" | ", texts)}] = {(current >= 0 ? texts[current] : "none")}",
+                    new Item { Pick = choice => carousel.CurrentItem = items[Choose(texts, choice)] });
+                return;
             case Switch toggle:
                 Add($"switch {Path(toggle, Switch.IsToggledProperty)}: {(toggle.IsToggled ? "on" : "off")}{disabled}", new Item { Toggle = () => toggle.IsToggled = !toggle.IsToggled });
                 return;
@@ -113,6 +120,16 @@ internal sealed class Display
         }
         if (!inTappable && !string.IsNullOrWhiteSpace(LabelText(label)))
             Add($"\"{LabelText(label)}\"");
+    }
+
+    /// <summary>The texts an item of <paramref name="items"/> shows through its template.</summary>
+    private static string ItemText(ItemsView items, object item)
+    {
+        var template = items.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, items) : items.ItemTemplate;
+        if (template?.CreateContent() is not View view)
+            return item?.ToString();
+        view.BindingContext = item;
+        return string.Join(" ", Texts(view));
     }
 
     /// <summary>Taps <paramref name="target"/>'s tap recognizers, as a finger on <paramref name="view"/> would.</summary>

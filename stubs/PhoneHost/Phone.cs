@@ -197,6 +197,12 @@ public sealed class Phone : IDisposable
         new PhoneElementHandler().Attach(app, context);
         _window = (Window)app.CreateWindow(new ActivationState(context));
         new PhoneElementHandler().Attach(_window, context);
+        // A new main page gets its handler at once, so the window's dialogs reach it.
+        _window.PropertyChanged += (sender, e) =>
+        {
+            if (e.PropertyName == nameof(Window.Page))
+                AttachPages();
+        };
         _ui.AfterEach = AttachPages;
         ((IWindow)_window).Created();
         ((IWindow)_window).Activated();
@@ -222,11 +228,18 @@ public sealed class Phone : IDisposable
     /// </summary>
     private void AttachPages()
     {
+        Attach(_window.Page);
         if (_window.Page is Shell { CurrentItem.CurrentItem.CurrentItem: IShellContentController { Page: null } content })
             content.GetOrCreateContent();
-        foreach (var page in new[] { _window.Page, CurrentPage() }.Concat(_window.Navigation.ModalStack))
-            if (page != null && page.Handler == null)
-                new PhonePageHandler().Attach(page, _window.Handler!.MauiContext!);
+        Attach(CurrentPage());
+        foreach (var modal in _window.Navigation.ModalStack)
+            Attach(modal);
+    }
+
+    private void Attach(Page page)
+    {
+        if (page != null && page.Handler == null)
+            new PhonePageHandler().Attach(page, _window.Handler!.MauiContext!);
     }
 
     private Page CurrentPage()

@@ -33,8 +33,17 @@ public sealed class UiThread : SynchronizationContext, IDispatcher, IDispatcherP
     public bool Dispatch(Action action)
     {
         Interlocked.Increment(ref _busy);
-        _queue.Add(action);
-        return true;
+        try
+        {
+            _queue.Add(action);
+            return true;
+        }
+        catch (InvalidOperationException)
+        {
+            // The phone is off: what the app still posts is dropped.
+            Interlocked.Decrement(ref _busy);
+            return false;
+        }
     }
 
     public bool DispatchDelayed(TimeSpan delay, Action action)
