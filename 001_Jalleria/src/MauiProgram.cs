@@ -1,8 +1,6 @@
 using System;
 using AutoMapper;
 using CommunityToolkit.Maui;
-using Jalleria.Controls;
-using Jalleria.Controls.Handlers;
 using Jalleria.MobileApi;
 using Jalleria.Platforms.Hepers;
 using Jalleria.Service;
