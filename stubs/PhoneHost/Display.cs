@@ -15,6 +15,7 @@ internal sealed class Item
     public Action<string> Type;
     public Action<string> Pick;
     public Action Toggle;
+    public Action<SwipeDirection> Swipe;
 }
 
 /// <summary>The screen being drawn: a page, the flyout or a dialog as lines, its elements numbered.</summary>
@@ -95,7 +96,9 @@ internal sealed class Display
         if (!inTappable && element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
         {
             var text = string.Join(" ", Texts(view));
-            Add($"tap {(text.Length > 0 ? $"\"{text}\"" : Name(view, null, null, null))}{disabled}", new Item { Tap = () => Tap(view, view) });
+            var swipes = view.GestureRecognizers.OfType<SwipeGestureRecognizer>().ToList();
+            Add($"tap {(text.Length > 0 ? $"\"{text}\"" : Name(view, null, null, null))}{disabled}{(swipes.Count > 0 ? " (swipes)" : "")}",
+                new Item { Tap = () => Tap(view, view), Swipe = swipes.Count > 0 ? direction => swipes.ForEach(swipe => swipe.SendSwiped(view, direction)) : null });
             inTappable = true;
         }
         else if (element is Label label)

@@ -122,6 +122,7 @@ public sealed class Phone : IDisposable
           type N TEXT      type TEXT into entry N (replacing its text)
           pick N ITEM      choose ITEM (its text or number) in picker N
           toggle N         flip switch or check box N
+          swipe N left|right  swipe list item N to that side
           back             the back button
           go ROUTE         navigate the shell to ROUTE
           menu [N]         open the side menu [and choose its entry N]
@@ -152,6 +153,10 @@ public sealed class Phone : IDisposable
             case "toggle":
                 var toggle = _ui.Invoke(() => Find(first).Toggle) ?? throw new ArgumentException($"{first} can't be toggled");
                 _ui.Invoke(toggle);
+                break;
+            case "swipe":
+                var swipe = _ui.Invoke(() => Find(first).Swipe) ?? throw new ArgumentException($"{first} can't be swiped");
+                _ui.Invoke(() => swipe(Enum.Parse<SwipeDirection>(rest ?? "", ignoreCase: true)));
                 break;
             case "back": _ui.Invoke(Back); break;
             case "go": _ui.Invoke(() => Watch(Shell.Current.GoToAsync(first))); break;
