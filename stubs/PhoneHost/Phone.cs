@@ -225,6 +225,9 @@ public sealed class Phone : IDisposable
         ((IWindow)_window).Destroying();
         _mauiApp.Dispose();
         StandIns.Disconnect();
+        // A process that ends forgets the language the app switched its string tables to.
+        typeof(MauiProgram).Assembly.GetType("Jalleria.Resources.AppResources")!
+            .GetField("resourceMan", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)!.SetValue(null, null);
     }
 
     /// <summary>
