@@ -91,9 +91,9 @@ public class SfDatePicker : ContentView
         };
 
         var cancelButton = new Button { Text = FooterView?.CancelButtonText ?? "Cancel" };
-        cancelButton.Clicked += (sender, e) => CancelButtonClicked?.Invoke(this, EventArgs.Empty);
+        cancelButton.Clicked += OnCancelButtonClicked;
         var okButton = new Button { Text = FooterView?.OkButtonText ?? "OK", IsVisible = FooterView?.ShowOkButton ?? true };
-        okButton.Clicked += (sender, e) => OkButtonClicked?.Invoke(this, EventArgs.Empty);
+        okButton.Clicked += OnOkButtonClicked;
 
         Content = new VerticalStackLayout
         {
@@ -102,6 +102,10 @@ public class SfDatePicker : ContentView
             new HorizontalStackLayout { cancelButton, okButton }
         };
     }
+
+    private void OnCancelButtonClicked(object sender, EventArgs e) => CancelButtonClicked?.Invoke(this, EventArgs.Empty);
+
+    private void OnOkButtonClicked(object sender, EventArgs e) => OkButtonClicked?.Invoke(this, EventArgs.Empty);
 }
 
 public class DatePickerSelectionChangedEventArgs : EventArgs
