@@ -93,7 +93,7 @@ internal sealed class Display
                 });
                 return;
         }
-        if (!inTappable && element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+        if (!inTappable && element is View view && Tappable(view) && !CoveredByTappable(view))
         {
             var text = string.Join(" ", Texts(view));
             var swipes = view.GestureRecognizers.OfType<SwipeGestureRecognizer>().ToList();
@@ -106,6 +106,12 @@ internal sealed class Display
         foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>())
             Walk(child, inTappable);
     }
+
+    private static bool Tappable(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
+
+    /// <summary>A view whose only child takes taps itself is covered by it: a finger lands on the child.</summary>
+    private static bool CoveredByTappable(View view) =>
+        ((IVisualTreeElement)view).GetVisualChildren() is [View { IsVisible: true } child] && Tappable(child);
 
     private void Label(Label label, bool inTappable)
     {

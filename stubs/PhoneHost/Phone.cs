@@ -239,6 +239,10 @@ public sealed class Phone : IDisposable
         Attach(CurrentPage());
         foreach (var modal in _window.Navigation.ModalStack)
             Attach(modal);
+        // A carousel that gets items shows the first one as its current item until a swipe.
+        foreach (var carousel in CurrentPage()?.GetVisualTreeDescendants().OfType<CarouselView>() ?? [])
+            if (carousel.CurrentItem == null && carousel.ItemsSource?.Cast<object>().FirstOrDefault() is { } first)
+                carousel.CurrentItem = first;
     }
 
     private void Attach(Page page)
@@ -362,7 +366,7 @@ public sealed class Phone : IDisposable
         Show($"alert: \"{alert.Title}\" \"{alert.Message}\"");
         var buttons = new[] { alert.Accept, alert.Cancel }.Where(button => button != null).ToList();
         return Open(new Dialog("alert", alert.Title, alert.Message, buttons, alert.Accept, alert.Cancel))
-            .ContinueWith(answer => answer.Result != null && answer.Result == alert.Accept);
+            .ContinueWith(answer => answer.Result != null && answer.Result == alert.Accept, TaskContinuationOptions.ExecuteSynchronously);
     }
 
     internal Task<string> ActionSheet(Page page, ActionSheetArguments sheet)
@@ -422,7 +426,8 @@ public sealed class Phone : IDisposable
         public string Accept { get; }
         public string Cancel { get; }
         public string Text { get; set; }
-        public TaskCompletionSource<string> Answer { get; } = new(TaskCreationOptions.RunContinuationsAsynchronously);
+        /// <summary>Completed on the UI thread by the user's answer, which reaches the app at once, as a dialog button's tap does.</summary>
+        public TaskCompletionSource<string> Answer { get; } = new();
 
         public void Choose(string button) =>
             Answer.TrySetResult(Kind == "prompt" ? (button == Accept ? Text : null) : button);
