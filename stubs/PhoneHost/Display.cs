@@ -51,7 +51,7 @@ internal sealed class Display
                 Add($"button {Name(button, button.Text, Button.CommandProperty, "Clicked")}{disabled}", new Item { Tap = () => { if (button.IsEnabled) button.SendClicked(); } });
                 return;
             case ImageButton button:
-                Add($"button {Name(button, null, ImageButton.CommandProperty, "Clicked")}{disabled}", new Item { Tap = () => { if (button.IsEnabled) button.SendClicked(); } });
+                Add($"button {Name(button, null, ImageButton.CommandProperty, "Clicked")}{disabled}", new Item { Tap = () => { if (button.IsEnabled) button.SendClicked(); Tap(button, button); } });
                 return;
             case InputView input:
                 var field = Path(input, InputView.TextProperty) ?? input.Placeholder;
