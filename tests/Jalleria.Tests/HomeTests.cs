@@ -84,8 +84,7 @@ public class HomeTests
         phone.SignIn(Elena);
         var card = phone.Server.Store.People[2].Cards[0];
 
-        // The activation prompt's first button: activate now.
-        phone.Do("tap", "b__0");
+        phone.Do("tap", "OnActivateClicked");
         var otp = phone.Server.Store.OtpsSent.Last();
         phone.Do("type", "entry OtpCardActivation", otp.Code);
         phone.Do("tap", "ConfirmOtpCommand");
@@ -101,8 +100,7 @@ public class HomeTests
     {
         using var phone = Phone.StartNew();
         phone.SignIn(Elena);
-        // The activation prompt's second button: not now.
-        phone.Do("tap", "b__1");
+        phone.Do("tap", "OnNotNowClicked");
         phone.Do("tap", "NavigateToCardActivationCommand");
 
         phone.Do("type", "entry OtpCardActivation", phone.Server.Store.OtpsSent.Last().Code == "000000" ? "111111" : "000000");

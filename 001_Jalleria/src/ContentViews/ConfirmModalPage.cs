@@ -10,21 +10,21 @@ namespace Jalleria.ContentViews;
 /// </summary>
 public class ConfirmModalPage : ContentPage
 {
+	private readonly INavigationService _navigationService;
+	private readonly string _personId;
+	private readonly string _pan;
+
 	public ConfirmModalPage(string displayLabel, INavigationService navigationService, string personId, string pan)
 	{
+		_navigationService = navigationService;
+		_personId = personId;
+		_pan = pan;
+
 		var yesButton = new Button { Text = AppResources.da };
-		yesButton.Clicked += async (sender, e) =>
-		{
-			await Navigation.PopModalAsync();
-			await navigationService.NavigateToAsync("CardActivationView", new Dictionary<string, object>
-			{
-				{ "PersonId", personId },
-				{ "Last4", pan }
-			});
-		};
+		yesButton.Clicked += OnActivateClicked;
 
 		var noButton = new Button { Text = AppResources.ne };
-		noButton.Clicked += async (sender, e) => await Navigation.PopModalAsync();
+		noButton.Clicked += OnNotNowClicked;
 
 		Content = new VerticalStackLayout
 		{
@@ -34,4 +34,16 @@ public class ConfirmModalPage : ContentPage
 			Children = { new Label { Text = displayLabel, HorizontalTextAlignment = TextAlignment.Center }, yesButton, noButton }
 		};
 	}
+
+	private async void OnActivateClicked(object sender, EventArgs e)
+	{
+		await Navigation.PopModalAsync();
+		await _navigationService.NavigateToAsync("CardActivationView", new Dictionary<string, object>
+		{
+			{ "PersonId", _personId },
+			{ "Last4", _pan }
+		});
+	}
+
+	private async void OnNotNowClicked(object sender, EventArgs e) => await Navigation.PopModalAsync();
 }
