@@ -78,6 +78,38 @@ public class HomeTests
     }
 
     [Fact]
+    public void ACardIsBlockedAndUnblockedEachThroughTheNextLogin()
+    {
+        using var phone = Phone.StartNew();
+        var card = phone.Server.Store.People[0].Cards[0];
+        phone.SignIn();
+
+        foreach (var (command, blocked) in new[] { ("BlockCardCommand", "y"), ("UnblockCardCommand", "n") })
+        {
+            phone.Do("tap", "OnActionButtonClicked");
+            phone.Do("tap", command);
+            Assert.StartsWith("== LoginView", phone.Run("accept"));
+            phone.SignIn();
+            Assert.Equal(blocked, card.Deblokade);
+        }
+    }
+
+    [Fact]
+    public void OnlineInstallmentsAreTurnedOffAfterTheConfirmation()
+    {
+        using var phone = Phone.StartNew();
+        var card = phone.Server.Store.People[0].Cards[0];
+        phone.SignIn();
+
+        phone.Do("tap", "OnActionButtonClicked");
+        phone.Do("tap", "ChangeOnlineInstallmentsCommand");
+        phone.Run("accept");
+
+        Assert.Equal(0, card.OnlineInstallmetns);
+        Assert.StartsWith("== HomeView", phone.Run("accept"));
+    }
+
+    [Fact]
     public void ANewCardIsActivatedWithTheCodeSentBySms()
     {
         using var phone = Phone.StartNew();

@@ -61,6 +61,10 @@ public class HubTests
         var atm = phone.Do("tap", "Банкомат Центар пл. Пример");
         Assert.Matches("^== AtmBranchDetailView.*\n\\s+1\\. tap \"Банкомат Центар\"", atm);
         Assert.Contains("tap \"Експозитура Скопје ул. Пример бр. 12 559 m\"", atm);
+
+        // The pin's info window asks, then opens the route in maps.
+        phone.Run("tap 1");
+        Assert.Contains("opened: ", phone.Run("accept"));
     }
 
     [Fact]

@@ -14,10 +14,14 @@ namespace Jalleria.Service.Impl
             return Application.Current.MainPage.DisplayAlert(title, message, cancel);
         }
 
+        /// <summary>
+        /// MAUI refuses a dialog whose cancel button has no text, so an empty cancel text takes
+        /// this method's default.
+        /// </summary>
         public Task<bool> ShowConfirmationAsync(string title, string message,
                                                 string accept = "Yes", string cancel = "No")
         {
-            return Application.Current.MainPage.DisplayAlert(title, message, accept, cancel);
+            return Application.Current.MainPage.DisplayAlert(title, message, accept, string.IsNullOrEmpty(cancel) ? "No" : cancel);
         }
 
         /// <summary>
