@@ -32,10 +32,12 @@ internal static class PhoneFile
         var read = typeof(FileBase).GetMethod("PlatformOpenReadAsync", BindingFlags.Instance | BindingFlags.NonPublic)!;
         var method = type.DefineMethod(read.Name, MethodAttributes.Assembly | MethodAttributes.Virtual | MethodAttributes.HideBySig, read.ReturnType, Type.EmptyTypes);
         il = method.GetILGenerator();
-        // return Task.FromResult<Stream>(File.OpenRead(FullPath));
+        // return Task.FromResult<Stream>(new MemoryStream(File.ReadAllBytes(FullPath)));
+        // The picked file is handed over whole, so reading it finishes on the UI thread.
         il.Emit(OpCodes.Ldarg_0);
         il.Emit(OpCodes.Call, typeof(FileBase).GetProperty(nameof(FileBase.FullPath))!.GetMethod!);
-        il.Emit(OpCodes.Call, typeof(File).GetMethod(nameof(File.OpenRead))!);
+        il.Emit(OpCodes.Call, typeof(File).GetMethod(nameof(File.ReadAllBytes), new[] { typeof(string) })!);
+        il.Emit(OpCodes.Newobj, typeof(MemoryStream).GetConstructor(new[] { typeof(byte[]) })!);
         il.Emit(OpCodes.Call, typeof(Task).GetMethod(nameof(Task.FromResult))!.MakeGenericMethod(typeof(Stream)));
         il.Emit(OpCodes.Ret);
         type.DefineMethodOverride(method, read);

@@ -100,8 +100,8 @@ namespace MobileApi
         {
             var json = Newtonsoft.Json.JsonConvert.SerializeObject(body, _settings);
             using var content = new System.Net.Http.StringContent(json, System.Text.Encoding.UTF8, "application/json");
-            using var response = await _httpClient.PostAsync(BaseUrl.TrimEnd('/') + "/" + path, content).ConfigureAwait(false);
-            var responseText = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+            using var response = await _httpClient.PostAsync(BaseUrl.TrimEnd('/') + "/" + path, content);
+            var responseText = await response.Content.ReadAsStringAsync();
             var status = (int)response.StatusCode;
 
             if (response.IsSuccessStatusCode)
