@@ -107,7 +107,6 @@ public partial class AppShell : Shell
         Routing.RegisterRoute(nameof(AirportDetailsView), typeof(AirportDetailsView));
         Routing.RegisterRoute(nameof(OryxPackagesView), typeof(OryxPackagesView));
         Routing.RegisterRoute(nameof(OryxPackageDetailsView), typeof(OryxPackageDetailsView));
-        Routing.RegisterRoute(nameof(Views.CybeRoInfo.CybeRoInfo), typeof(Views.CybeRoInfo.CybeRoInfo));
         Routing.RegisterRoute(nameof(AvisDetailsView), typeof(AvisDetailsView));
         Routing.RegisterRoute(nameof(ActionsCalendarView), typeof(ActionsCalendarView));
         Routing.RegisterRoute(nameof(CashbackMerchantsView), typeof(CashbackMerchantsView));
@@ -305,6 +304,8 @@ public partial class AppShell : Shell
         };
         Shell.SetFlyoutBehavior(loginContent, FlyoutBehavior.Disabled);
         Items.Add(loginContent);
+        // Pages pushed over the login page take the flyout setting of the shell item that holds it.
+        Shell.SetFlyoutBehavior(Items[^1], FlyoutBehavior.Disabled);
 
         var homeContent = new ShellContent
         {

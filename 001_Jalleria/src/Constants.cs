@@ -75,6 +75,6 @@ public class Constants
 	public const string PRIORITY_PASS_LOGIN = "https://prioritypass.com/cybero/login";
 
 	// App store urls
-	public const string GOOGLE_PLAYSTORE_URI = "https://play.google.com/store/apps/details?id=com.example.mobapp&hl=en_US\"";
+	public const string GOOGLE_PLAYSTORE_URI = "https://play.google.com/store/apps/details?id=com.example.mobapp&hl=en_US";
 	public const string APPLESTORE_URI = "https://apps.apple.com/us/app/card-app/id0000000000#?platform=iphone";
 }

@@ -1,6 +1,5 @@
 // Stand-in for the start-up call of CommunityToolkit.Maui (not served here).
 [assembly: XmlnsDefinition("http://schemas.microsoft.com/dotnet/2022/maui/toolkit", "CommunityToolkit.Maui.Behaviors")]
-[assembly: XmlnsDefinition("http://schemas.microsoft.com/dotnet/2022/maui/toolkit", "CommunityToolkit.Maui.Extensions")]
 
 namespace CommunityToolkit.Maui;
 

@@ -1,7 +1,15 @@
-// Stand-in for the CommunityToolkit.Maui.Views namespace, which the app imports without using
-// anything from it.
-namespace CommunityToolkit.Maui.Views;
-
-internal static class NamespacePlaceholder
+// Stand-in for the CommunityToolkit.Maui.Views and .Extensions namespaces, which the app imports
+// without using anything from them.
+namespace CommunityToolkit.Maui.Views
 {
+    internal static class NamespacePlaceholder
+    {
+    }
+}
+
+namespace CommunityToolkit.Maui.Extensions
+{
+    internal static class NamespacePlaceholder
+    {
+    }
 }

@@ -18,11 +18,11 @@ namespace PhoneHost;
 /// <summary>Sets every Essentials stand-in of one phone.</summary>
 internal static class Essentials
 {
-    public static void Install(Settings settings, Type app, Action<string> show, Func<string> photo)
+    public static void Install(Settings settings, Type app, Action<string> show, Func<string> photo, UiThread ui)
     {
         Directory.CreateDirectory(settings.DataFolder);
         var files = new PhoneFileSystem(settings.DataFolder);
-        Set(typeof(SecureStorage), "SetDefault", new PhoneSecureStorage(Path.Combine(settings.DataFolder, "secure-storage.json")));
+        Set(typeof(SecureStorage), "SetDefault", new PhoneSecureStorage(Path.Combine(settings.DataFolder, "secure-storage.json"), settings.Platform == "Android" ? ui : null));
         Set(typeof(Preferences), "SetDefault", new PhonePreferences(Path.Combine(settings.DataFolder, "preferences.json")));
         Set(typeof(AppInfo), "SetCurrent", new PhoneAppInfo(app.Assembly.GetName()));
         // MAUI's own version tracking, built anew over the preferences and app info above.
@@ -64,15 +64,33 @@ internal class JsonStore<T>
     }
 }
 
-/// <summary>The phone's secure storage. Every call completes at once.</summary>
+/// <summary>
+/// The phone's secure storage. Writes complete at once. On Android a read runs on a worker thread,
+/// as Android's does, so an await on it lets the UI thread go on; the UI thread counts it as the
+/// app being busy. On iOS (no UI thread given) a read completes at once.
+/// </summary>
 internal sealed class PhoneSecureStorage : JsonStore<string>, ISecureStorage
 {
-    public PhoneSecureStorage(string path) : base(path) { }
+    private readonly UiThread _ui;
+
+    public PhoneSecureStorage(string path, UiThread ui) : base(path) => _ui = ui;
 
     public Task<string> GetAsync(string key)
     {
+        if (_ui == null)
+            return Task.FromResult(Read(key));
+        _ui.Begin();
+        return Task.Run(() =>
+        {
+            try { return Read(key); }
+            finally { _ui.End(); }
+        });
+    }
+
+    private string Read(string key)
+    {
         lock (Values)
-            return Task.FromResult(Values.TryGetValue(key, out var value) ? value : null);
+            return Values.TryGetValue(key, out var value) ? value : null;
     }
 
     public Task SetAsync(string key, string value)

@@ -70,6 +70,15 @@ public class StartAndShellTests
     }
 
     [Fact]
+    public void APagePushedOverTheLoginPageHasNoSideMenu()
+    {
+        using var phone = Phone.StartNew();
+        phone.Do("tap", "NavigateToForgetPasswordCommand");
+
+        Assert.Contains("error: no menu on this page", phone.Run("menu"));
+    }
+
+    [Fact]
     public void LogoutDropsTheTokenAndShowsTheLogin()
     {
         using var phone = Phone.StartNew();

@@ -785,7 +785,7 @@ public partial class HomeViewModel : ObservableObject
         try
         {
             // The Play Store address is the default for every platform that is not iOS.
-            Uri uri = new Uri("https://play.google.com/store/apps/details?id=com.example.cardapp&hl=en_US\"");
+            Uri uri = new Uri("https://play.google.com/store/apps/details?id=com.example.cardapp&hl=en_US");
             if (DeviceInfo.Current.Platform == DevicePlatform.iOS)
                 uri = new Uri("https://apps.apple.com/us/app/card-app/id0000000000#?platform=iphone");
 

@@ -165,6 +165,7 @@ namespace Jalleria.ViewModels.Home
                     // the login screen.
                     SecureStorage.Remove("AccessToken");
                     await navigationService.NavigateToAsync("LoginView");
+                    return;
                 }
                 // The lookup key is "error_108_" plus the first value of the first error entry; a
                 // value of "5" gives "error_108_5".
