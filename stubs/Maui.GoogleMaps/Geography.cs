@@ -14,34 +14,25 @@ public readonly struct Position
     public double Longitude { get; }
 }
 
+/// <summary>A map radius; the map draws nothing, so it holds no value.</summary>
 public readonly struct Distance
 {
-    private Distance(double meters)
-    {
-        Meters = meters;
-    }
-
-    public double Meters { get; }
-
-    public static Distance FromMeters(double meters) => new(meters);
+    public static Distance FromMeters(double meters) => new();
 }
 
 /// <summary>
-/// A map region: a centre and a radius around it.
+/// A map region around its centre.
 /// </summary>
 public sealed class MapSpan
 {
-    private MapSpan(Position center, Distance radius)
+    private MapSpan(Position center)
     {
         Center = center;
-        Radius = radius;
     }
 
     public Position Center { get; }
 
-    public Distance Radius { get; }
-
-    public static MapSpan FromCenterAndRadius(Position center, Distance radius) => new(center, radius);
+    public static MapSpan FromCenterAndRadius(Position center, Distance radius) => new(center);
 }
 
 /// <summary>

@@ -56,7 +56,7 @@ internal sealed class Display
             case InputView input:
                 var field = Path(input, InputView.TextProperty) ?? input.Placeholder;
                 var shown = input is Entry { IsPassword: true } && !string.IsNullOrEmpty(input.Text) ? new string('*', input.Text.Length) : input.Text;
-                Add($"{(input is Editor ? "editor" : "entry")} {field}: \"{shown}\"{disabled}", new Item { Type = text => input.Text = text });
+                Add($"{(input is Editor ? "editor" : "entry")} {field}: \"{shown}\"{disabled}", new Item { Type = text => { if (input.IsEnabled) input.Text = text; } });
                 return;
             case PinBoxes pin:
                 Add($"pin {Path(pin, PinBoxes.PINValueProperty)}: \"{new string('*', pin.PINValue?.Length ?? 0)}\"", new Item { Type = text => pin.PINValue = text });

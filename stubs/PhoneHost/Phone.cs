@@ -118,7 +118,7 @@ public sealed class Phone : IDisposable
 
     public const string Help = """
         commands:
-          tap N            tap element N (a button, a tappable view, a list item, a menu entry, a dialog button)
+          tap N            tap element N (a button, a tappable view, a list item, a tab, a menu entry, a dialog button)
           type N TEXT      type TEXT into entry N (replacing its text)
           pick N ITEM      choose ITEM (its text or number) in picker N
           toggle N         flip switch or check box N
@@ -193,7 +193,7 @@ public sealed class Phone : IDisposable
     /// <summary>Builds the app as the platform does and shows its first page.</summary>
     private void Boot() => _ui.Invoke(() =>
     {
-        Essentials.Install(_settings, typeof(MauiProgram), Show, () => _photo);
+        Essentials.Install(_settings, typeof(MauiProgram), Show, () => _photo, _ui);
         StandIns.Connect(Show);
         _mauiApp = MauiProgram.CreateMauiApp();
         ServerRedirect.Install(_mauiApp.Services, _serverAddress, _ui);
@@ -315,8 +315,23 @@ public sealed class Phone : IDisposable
             if (shell is { FlyoutIsPresented: true })
                 DrawMenu(screen, shell);
             else if (page != null)
+            {
                 screen.Walk(page);
+                if (shell != null && _window.Navigation.ModalStack.Count == 0)
+                    DrawTabs(screen, shell);
+            }
         }
+    }
+
+    /// <summary>The tabs of the shell's current item, when it has more than one; a tap switches to one.</summary>
+    private static void DrawTabs(Display screen, Shell shell)
+    {
+        var item = (IShellItemController)shell.CurrentItem;
+        var tabs = item.GetItems();
+        if (tabs.Count < 2)
+            return;
+        foreach (var tab in tabs)
+            screen.Add($"tab \"{tab.Title}\"{(tab == shell.CurrentItem.CurrentItem ? " (current)" : "")}", new Item { Tap = () => item.ProposeSection(tab) });
     }
 
     private static void OpenMenu()

@@ -18,9 +18,9 @@ public class FingerprintSensor
     private TaskCompletionSource<FingerprintAuthenticationResult> pending;
 
     /// <summary>
-    /// Whether the phone has a sensor with an enrolled finger; it has by default.
+    /// Whether the phone has a sensor with an enrolled finger; it has.
     /// </summary>
-    public FingerprintAvailability Availability { get; set; } = FingerprintAvailability.Available;
+    public FingerprintAvailability Availability { get; } = FingerprintAvailability.Available;
 
     /// <summary>
     /// The open request, or null.

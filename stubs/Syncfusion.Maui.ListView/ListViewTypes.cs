@@ -48,17 +48,12 @@ public class ItemTappedEventArgs : EventArgs
 /// </summary>
 public class SwipeStartingEventArgs : EventArgs
 {
-    internal SwipeStartingEventArgs(object dataItem, double swipeOffset)
+    internal SwipeStartingEventArgs(object dataItem)
     {
         DataItem = dataItem;
-        SwipeOffset = swipeOffset;
     }
 
     public object DataItem { get; }
-
-    public object ItemData => DataItem;
-
-    public double SwipeOffset { get; }
 
     public bool Cancel { get; set; }
 }

@@ -167,7 +167,7 @@ public class SfListView : ContentView
     /// <summary>
     /// Takes the swipe template out of the swiped row.
     /// </summary>
-    public void ResetSwipeOffset()
+    private void ResetSwipeOffset()
     {
         (swipeView?.Parent as Layout)?.Remove(swipeView);
         swipeView = null;
@@ -236,7 +236,7 @@ public class SfListView : ContentView
     private void OnRowSwiped(Grid row, object item, SwipeDirection direction)
     {
         var offset = direction == SwipeDirection.Left ? -SwipeThreshold : SwipeThreshold;
-        var starting = new SwipeStartingEventArgs(item, offset);
+        var starting = new SwipeStartingEventArgs(item);
         SwipeStarting?.Invoke(this, starting);
         if (starting.Cancel)
         {

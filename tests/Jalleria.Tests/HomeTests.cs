@@ -291,7 +291,7 @@ public class HomeTests
     {
         using var phone = Phone.StartNew();
         phone.SignIn();
-        phone.Run("go //home/CybeRoInfo");
+        phone.Do("tap", "tab \"Hub\"");
         phone.Do("tap", "NavigateToCardsCommand");
         phone.Do("tap", offer);
 
@@ -310,6 +310,6 @@ public class HomeTests
 
         var home = phone.Do("tap", "OpenStoreLatestAppVersionCommand");
 
-        Assert.Contains("opened: https://play.google.com/store/apps/details?id=com.example.cardapp", home);
+        Assert.Contains("opened: https://play.google.com/store/apps/details?id=com.example.cardapp&hl=en_US\n", home);
     }
 }

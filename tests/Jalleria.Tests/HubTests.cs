@@ -32,6 +32,9 @@ public class HubTests
         Assert.Contains("classic-card?referralCode=" + refLink, phone.Do("tap", "ShareUriCommand"));
 
         Assert.StartsWith("== PushNotificationsView", phone.Do("tap", "tap \"2\""));
+        Assert.StartsWith("== PushNotificationDetailsView", phone.Do("tap", "Вашиот кешбек расте"));
+        Assert.StartsWith("== PushNotificationsView", phone.Run("back"));
+        Assert.StartsWith("== CybeRoInfo", phone.Run("back"));
     }
 
     [Fact]
@@ -203,7 +206,7 @@ public class HubTests
     private static string OpenHub(Phone phone)
     {
         phone.SignIn();
-        return phone.Run("go //home/CybeRoInfo");
+        return phone.Do("tap", "tab \"Hub\"");
     }
 
     /// <summary>The page that the shown web view's HTML source holds.</summary>

@@ -152,13 +152,7 @@ public class SignInTests
     public void ANewUserRegistersWithBothCodesAndThenLogsIn()
     {
         using var phone = Phone.StartNew();
-        StartRegistration(phone, "2208985450031", "0002");
-        phone.Do("type", "entry Otp", LastCode(phone));
-        phone.Do("tap", "VerifyOtpCommand");
-        phone.Do("type", "entry Email", "marko.new@mail.example");
-        phone.Do("tap", "SendCodeCommand");
-        phone.Do("type", "entry Code", LastCode(phone));
-        phone.Do("tap", "VerifyCodeCommand");
+        RegisterUpToThePassword(phone);
         phone.Do("type", "entry Password", "Marko2024");
         phone.Do("type", "entry ConfirmPassword", "Marko2024");
 
@@ -206,7 +200,7 @@ public class SignInTests
     public void TheNewPasswordNeedsItsFormatTwice(string password, string confirmation, bool passwordError, bool confirmationError)
     {
         using var phone = Phone.StartNew();
-        phone.Run("go RegisterStep3View");
+        RegisterUpToThePassword(phone);
         phone.Do("type", "entry Password", password);
         phone.Do("type", "entry ConfirmPassword", confirmation);
 
@@ -269,6 +263,18 @@ public class SignInTests
         phone.Do("type", "entry Embg", embg);
         phone.Do("type", "entry CardNumber", card);
         return phone.Do("tap", "SignUpCommand");
+    }
+
+    /// <summary>Registers a new client with both codes, up to the password step.</summary>
+    private static void RegisterUpToThePassword(Phone phone)
+    {
+        StartRegistration(phone, "2208985450031", "0002");
+        phone.Do("type", "entry Otp", LastCode(phone));
+        phone.Do("tap", "VerifyOtpCommand");
+        phone.Do("type", "entry Email", "marko.new@mail.example");
+        phone.Do("tap", "SendCodeCommand");
+        phone.Do("type", "entry Code", LastCode(phone));
+        phone.Do("tap", "VerifyCodeCommand");
     }
 
     /// <summary>Opens the second factor from the menu, flips <paramref name="toggle"/> and goes on.</summary>
