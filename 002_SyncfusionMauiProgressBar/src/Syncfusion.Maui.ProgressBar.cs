@@ -265,9 +265,9 @@ public partial class SfStepProgressBar : Syncfusion.Maui.Core.SfView, IStepProgr
 
     private static void OnLabelPositionChanged(Microsoft.Maui.Controls.BindableObject bindable, object? oldValue, object? newValue)
     {
-        // Relayout happens only when exactly one of the two maximum text area sizes is zero. If
-        // both are zero, or both are non-zero, the change is ignored here.
-        if (bindable is SfStepProgressBar { IsLoaded: true } sfStepProgressBar && (!sfStepProgressBar.maximumPrimaryTextAreaSize.IsZero || !sfStepProgressBar.maximumSecondaryTextAreaSize.IsZero) && (sfStepProgressBar.maximumPrimaryTextAreaSize.IsZero || sfStepProgressBar.maximumSecondaryTextAreaSize.IsZero))
+        // Relayout happens when any step has a text, since a step with one text moves even where
+        // others have both. If both maximum text area sizes are zero, the change is ignored here.
+        if (bindable is SfStepProgressBar { IsLoaded: true } sfStepProgressBar && (!sfStepProgressBar.maximumPrimaryTextAreaSize.IsZero || !sfStepProgressBar.maximumSecondaryTextAreaSize.IsZero))
         {
             // Measure is invalidated before the tooltip is hidden and every step view is updated.
             // The step views then lay out against the new label position.
