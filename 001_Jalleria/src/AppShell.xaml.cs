@@ -508,53 +508,50 @@ public partial class AppShell : Shell
     /// </summary>
     private async void PickPhoto(object sender, EventArgs e)
     {
-        if (MediaPicker.Default.IsCaptureSupported)
+        try
         {
-            try
+            FileResult photo = await MediaPicker.Default.PickPhotoAsync();
+
+            if (photo != null)
             {
-                FileResult photo = await MediaPicker.Default.PickPhotoAsync();
+                // save the file into local storage
+                var localFilePath = Path.Combine(FileSystem.CacheDirectory, photo.FileName);
 
-                if (photo != null)
+                using var sourceStream = await photo.OpenReadAsync();
+                using var localFileStream = File.Create(localFilePath);
+
+                await sourceStream.CopyToAsync(localFileStream);
+                await SecureStorage.SetAsync("photoFile", photo.FileName);
+                sourceStream.Dispose();
+                localFileStream.Dispose();
+                
+                popup.Dismiss();
+                
+                var exists = await SecureStorage.GetAsync("photoFile");
+                if (exists != null)
                 {
-                    // save the file into local storage
-                    var localFilePath = Path.Combine(FileSystem.CacheDirectory, photo.FileName);
-
-                    using var sourceStream = await photo.OpenReadAsync();
-                    using var localFileStream = File.Create(localFilePath);
-
-                    await sourceStream.CopyToAsync(localFileStream);
-                    await SecureStorage.SetAsync("photoFile", photo.FileName);
-                    sourceStream.Dispose();
-                    localFileStream.Dispose();
-                    
-                    popup.Dismiss();
-                    
-                    var exists = await SecureStorage.GetAsync("photoFile");
-                    if (exists != null)
-                    {
-                        _viewModel.HasPhoto = true;
-                        _viewModel.HasInitials = false;
-                        var localFilePath1 = Path.Combine(FileSystem.CacheDirectory, exists);
-                        byte[] fileBytes = System.IO.File.ReadAllBytes(localFilePath1);
-            
-                        _viewModel.CapturedImage = ImageSource.FromStream(() => new MemoryStream(fileBytes));
-                    }
-                    
-                    popupSuccessMessage.Show();
-                    
-                    await Task.Delay(2000);
-                    
-                    popupSuccessMessage.Dismiss();
+                    _viewModel.HasPhoto = true;
+                    _viewModel.HasInitials = false;
+                    var localFilePath1 = Path.Combine(FileSystem.CacheDirectory, exists);
+                    byte[] fileBytes = System.IO.File.ReadAllBytes(localFilePath1);
+        
+                    _viewModel.CapturedImage = ImageSource.FromStream(() => new MemoryStream(fileBytes));
                 }
                 
+                popupSuccessMessage.Show();
+                
+                await Task.Delay(2000);
+                
+                popupSuccessMessage.Dismiss();
             }
-            catch (Exception ex)
-            {
-                 CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
-                 var toast = Toast.Make("Camera not found.", ToastDuration.Short, 14);
-                 await toast.Show(cancellationTokenSource.Token);
-                 
-            }
+            
+        }
+        catch (Exception ex)
+        {
+             CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
+             var toast = Toast.Make("Camera not found.", ToastDuration.Short, 14);
+             await toast.Show(cancellationTokenSource.Token);
+             
         }
     }
     /// <summary>

@@ -221,6 +221,19 @@ public class HomeTests
     }
 
     [Fact]
+    public void PaymentsTheServerRefusesShowTheError()
+    {
+        using var phone = Phone.StartNew();
+        phone.SignIn();
+        phone.Server.Store.Accounts.RemoveAll(account => account.AccountId == "0012345601");
+
+        var screen = phone.Do("tap", "NavigateToPaymentsCommand");
+
+        Assert.Contains("toast: ", screen);
+        Assert.DoesNotContain("error:", screen);
+    }
+
+    [Fact]
     public void AStandingOrderRequestIsMailedForTheChosenCard()
     {
         using var phone = Phone.StartNew();

@@ -88,12 +88,50 @@ public class HubTests
     }
 
     [Fact]
-    public void NewsOpenWithTheirText()
+    public void ARelatedPlaceThatCannotBeLoadedLeavesThePlaceShown()
     {
         using var phone = Phone.StartNew();
         OpenHub(phone);
+        phone.Do("tap", "NavigateToSalePlaceCategoriesCommand");
+        phone.Do("tap", "Техника");
+        phone.Do("tap", "Бела техника");
+        phone.Do("tap", "Техно Центар Плус");
+        var places = phone.Server.Store.Portal["salePlaces"].AsArray();
+        places.Remove(places.First(place => (int)place["id"] == 1002));
 
-        phone.Do("tap", "NavigateToNewsCommand");
+        var screen = phone.Do("tap", "Техно Центар Плус Битола");
+
+        Assert.StartsWith("== SalePlaceDetailsView", screen);
+        Assert.Contains("toast: ", screen);
+        Assert.DoesNotContain("error:", screen);
+    }
+
+    [Theory]
+    [InlineData("www.klikni.example", "http://www.klikni.example")]
+    [InlineData("https://www.klikni.example", "https://www.klikni.example")]
+    public void AWebShopsRouteOpensItsAddress(string name, string opened)
+    {
+        using var phone = Phone.StartNew();
+        phone.Server.Store.Portal["salePlaces"].AsArray().First(place => (int)place["id"] == 1101)["name"] = name;
+        OpenHub(phone);
+        phone.Do("tap", "NavigateToSalePlaceCategoriesCommand");
+        phone.Do("tap", "Техника");
+        phone.Do("tap", "Мобилни телефони");
+        phone.Do("tap", name);
+
+        var screen = phone.Do("tap", "RouteCommand");
+
+        Assert.Contains("opened: " + opened, screen.Split('\n'));
+    }
+
+    [Fact]
+    public void NewsOpenWithTheirText()
+    {
+        using var phone = Phone.StartNew();
+        phone.Server.Store.Portal["news"].AsArray().Add(new JsonObject { ["id"] = 24, ["Title"] = "Вест без текст", ["DateAdded"] = "01.12.2026" });
+        OpenHub(phone);
+
+        Assert.Contains("Вест без текст", phone.Do("tap", "NavigateToNewsCommand"));
         Assert.StartsWith("== NewsDetailsView", phone.Do("tap", "Работно време за празниците"));
 
         var news = phone.Server.Store.Portal["news"].AsArray().First(n => (string)n["Title"] == "Работно време за празниците");
@@ -118,12 +156,21 @@ public class HubTests
     public void ThePromotionsListOpensAPromotion()
     {
         using var phone = Phone.StartNew();
+        phone.Server.Store.Portal["actions"].AsArray().Add(new JsonObject { ["id"] = 14, ["title"] = "Без опис", ["installments"] = "2" });
         OpenHub(phone);
 
         phone.Run("go ActionsView");
+        Assert.StartsWith("== ActionDetailsView", phone.Do("tap", "tap \"2 \""));
+        phone.Run("back");
         Assert.StartsWith("== ActionDetailsView", phone.Do("tap", "tap \"6 \""));
 
         Assert.Contains("Платете го летувањето на 6 рати", WebHtml(phone));
+        // The page's own content stays; a link leaves the web view for the browser.
+        Assert.False(Navigating(phone, "file:///android_asset/"));
+        Assert.True(Navigating(phone, "https://card-issuer.example/akcii"));
+        var shown = phone.Run("");
+        Assert.Contains("opened: https://card-issuer.example/akcii", shown);
+        Assert.DoesNotContain("opened: file", shown);
     }
 
     [Fact]
@@ -208,6 +255,10 @@ public class HubTests
         phone.SignIn();
         return phone.Do("tap", "tab \"Hub\"");
     }
+
+    /// <summary>Whether the shown web view cancels a navigation to <paramref name="url"/>.</summary>
+    private static bool Navigating(Phone phone, string url) =>
+        phone.Invoke(() => ((Microsoft.Maui.IWebView)Shell.Current.CurrentPage.GetVisualTreeDescendants().OfType<WebView>().Single()).Navigating(WebNavigationEvent.NewPage, url));
 
     /// <summary>The page that the shown web view's HTML source holds.</summary>
     private static string WebHtml(Phone phone) =>

@@ -37,9 +37,9 @@ public class NewsDto : IMapFrom<News>
             header += "></style></head><body>";
             // Title is inserted as-is, without encoding.
             header += "<h1>" + Title + "</h1>";
-            // Strips target="_blank" from links; throws NullReferenceException if no description
-            // was ever set.
-            header += _description.Replace("target=\"_blank\"", "") + "</body>";
+            // Strips target="_blank" from links; a news item without a description has an empty
+            // body.
+            header += _description?.Replace("target=\"_blank\"", "") + "</body>";
             return header;
         }
         set

@@ -135,15 +135,19 @@ namespace Jalleria.MobileApi
 
             var persondId = JsonConvert.DeserializeObject<LoginJwtResponseDto>(token).PersonId;
 
-            // Salary is set aside and nulled because the request needs a decimal, not text.
+            // Salary is set aside and nulled for the mapping because the request needs a decimal,
+            // not text; the caller's data get it back.
             string salary = personalData.Salary;
             personalData.Salary = null;
 
             var requestDto = _mapper.Map<PersonalDataUpdateRequestDto>(personalData);        
+            personalData.Salary = salary;
             if (!string.IsNullOrEmpty(salary))
             {
-                // Throws FormatException on text that is not a number, e.g. "12a".
-                requestDto.Salary = Decimal.Parse(salary);
+                // Text that is not a number, e.g. "12a", fails the update like a refused one.
+                if (!Decimal.TryParse(salary, out var parsedSalary))
+                    return null;
+                requestDto.Salary = parsedSalary;
             }
             else
             {

@@ -30,8 +30,7 @@ namespace Jalleria.Models
         public string DetailsDescription { get; set; }
 
         /// <summary>
-        /// Throws NullReferenceException when DetailsDescription is null, because Replace is called
-        /// on it directly.
+        /// A promotion without DetailsDescription shows its image and title only.
         /// </summary>
         public string Html
         {
@@ -43,7 +42,7 @@ namespace Jalleria.Models
                 + "<style>img {width: 100%; height: auto;} h1 {color:#0069aa;font-size: 18px;} body {padding:0px; margin: 0;} .content {color:#666;font-family: Verdana, Geneva, sans-serif;font-size: 13px;padding:15px 15 15px 15px;}></style></head><body>"
                 + "<img src='" + Image + "'/>"
                 + "<div class=\"content\"><h3>" + DetailsTitle + "</h3>" 
-                +  DetailsDescription.Replace("target=\"_blank\"", "") + "</div>"
+                +  DetailsDescription?.Replace("target=\"_blank\"", "") + "</div>"
                 + "</body>";
             }
         }

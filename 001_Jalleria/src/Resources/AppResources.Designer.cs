@@ -1915,7 +1915,7 @@ namespace Jalleria.Resources {
         
         internal static string server_not_available {
             get {
-                return ResourceManager.GetString("reset_password_error", resourceCulture);
+                return ResourceManager.GetString("server_not_available", resourceCulture);
             }
         }
         
@@ -2209,7 +2209,7 @@ namespace Jalleria.Resources {
 
         internal static string dali_sakate_promena_licen_dokuement {
             get {
-                return ResourceManager.GetString("napravena_promena_email", resourceCulture);
+                return ResourceManager.GetString("dali_sakate_promena_licen_dokuement", resourceCulture);
             }
         }
 

@@ -1915,7 +1915,7 @@ namespace Jalleria.Resources {
         
         internal static string server_not_available {
             get {
-                return ResourceManager.GetString("reset_password_error", resourceCulture);
+                return ResourceManager.GetString("server_not_available", resourceCulture);
             }
         }
         

@@ -66,9 +66,8 @@ namespace Jalleria.ViewModels
 			catch (ApiException<BadResponseDto> ex)
 			{
 				var cancellationTokenSource = new CancellationTokenSource();
-				// Takes the first code of the first error entry; an empty Errors map throws inside
-				// this handler and escapes the method.
-				var errorCode = ex.Result.Errors.First().Value.First();
+				// Takes the first code of the first error entry; with no entry there is no code.
+				var errorCode = ex.Result?.Errors?.FirstOrDefault().Value?.FirstOrDefault();
 				var errorKey = "error_get_card_limits_" + errorCode;
 				// The key is built as "error_get_card_limits_" plus the code, e.g. code 12 gives
 				// "error_get_card_limits_12"; codes with no resource fall back to the generic
@@ -128,7 +127,7 @@ namespace Jalleria.ViewModels
 			catch (ApiException<BadResponseDto> ex)
 			{
 				var cancellationTokenSource = new CancellationTokenSource();
-				var errorCode = ex.Result.Errors.First().Value.First();
+				var errorCode = ex.Result?.Errors?.FirstOrDefault().Value?.FirstOrDefault();
 				// Same lookup rule as loading, with the "error_update_card_limits_" prefix.
 				var errorKey = "error_update_card_limits_" + errorCode;
 				string errorMessage = AppResources.ResourceManager.GetString(errorKey) ?? AppResources.nastana_greska;

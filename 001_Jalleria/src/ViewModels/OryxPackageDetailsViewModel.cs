@@ -170,7 +170,7 @@ namespace Jalleria.ViewModels
                 {
                     // Only the first message of the first error entry is shown. It is looked up as
                     // a resource key with the "error_203_1" prefix.
-                    string errCode = ex.Result.Errors.First().Value.First();
+                    string errCode = ex.Result.Errors.FirstOrDefault().Value?.FirstOrDefault();
                     string err = "error_203_1" + errCode;
                     // With no matching resource, the key itself is shown.
                     err = AppResources.ResourceManager.GetString(err) ?? err;

@@ -1,3 +1,5 @@
+using CommunityToolkit.Maui.Alerts;
+using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Jalleria.Common;
@@ -57,7 +59,14 @@ namespace Jalleria.ViewModels
 			var relatedPlace = pinChangedEventArgs.DataItem as SalePlace;
 			// A tapped related place replaces SalePlace, with its image, on this same page.
 			SalePlaceId = relatedPlace.Id;
-			await fetchData();
+			try
+			{
+				await fetchData();
+			}
+			catch (Exception)
+			{
+				await Toast.Make(Resources.AppResources.nema_podatoci, ToastDuration.Short, 14).Show(new CancellationTokenSource().Token);
+			}
 		}
 		[RelayCommand]
 		public void Phone()

@@ -59,7 +59,8 @@ namespace Jalleria.Models.SalePlaces
         {
             get
             {
-                return "http://" + Name;
+                // A name that already starts with a scheme is an address as it is.
+                return Name.StartsWith("http") ? Name : "http://" + Name;
             }
         }
         public string Discount { get; set; }

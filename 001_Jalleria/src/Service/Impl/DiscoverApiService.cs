@@ -48,9 +48,9 @@ namespace Jalleria.Service.Impl
             // Set the Authorization header for the client
             _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", loginResponse.access_token);
 
-            // Country and city are concatenated unescaped, so values with spaces or '&' go into
-            // the query exactly as given.
-            HttpResponseMessage response = await _httpClient.GetAsync("dci-lounges/v2/lounges?country=" + country + "&city=" + city);
+            // Country and city are escaped, so values with spaces or '&' reach the query as values;
+            // a missing one goes as empty.
+            HttpResponseMessage response = await _httpClient.GetAsync("dci-lounges/v2/lounges?country=" + Uri.EscapeDataString(country ?? "") + "&city=" + Uri.EscapeDataString(city ?? ""));
             if (response.IsSuccessStatusCode)
             {
                 string responseBody = await response.Content.ReadAsStringAsync();
@@ -110,7 +110,7 @@ namespace Jalleria.Service.Impl
             // Set the Authorization header for the client
             _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", loginResponse.access_token);
 
-            HttpResponseMessage response = await _httpClient.GetAsync("dci-lounges/v2/cities?country=" + country);
+            HttpResponseMessage response = await _httpClient.GetAsync("dci-lounges/v2/cities?country=" + Uri.EscapeDataString(country ?? ""));
             if (response.IsSuccessStatusCode)
             {
                 var responseBody = JsonConvert.DeserializeObject<CityWrapper>(await response.Content.ReadAsStringAsync());

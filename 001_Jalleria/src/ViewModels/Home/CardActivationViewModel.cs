@@ -73,7 +73,7 @@ public partial class CardActivationViewModel : ObservableObject
     {
         if (exception is ApiException<BadResponseDto> badResponse)
         {
-            string errorMessage = errorKeyPrefix + badResponse.Result.Errors.First().Value.First();
+            string errorMessage = errorKeyPrefix + badResponse.Result?.Errors?.FirstOrDefault().Value?.FirstOrDefault();
             errorMessage = AppResources.ResourceManager.GetString(errorMessage) ?? AppResources.nastana_greska;
             await _alertService.ShowAlertAsync("", errorMessage, "OK");
         }

@@ -499,7 +499,7 @@ public partial class HomeViewModel : ObservableObject
             // Only the first value of the first error entry is used. It is turned into a resource
             // key, so code "5" looks up "error_103_5", and the raw key is shown if no resource
             // exists.
-            string code = ex.Result.Errors.First().Value.First();
+            string code = ex.Result?.Errors?.FirstOrDefault().Value?.FirstOrDefault();
             string errorMessage = "error_103_" + code;
 
             errorMessage = AppResources.ResourceManager.GetString(errorMessage) ?? errorMessage;
@@ -609,7 +609,7 @@ public partial class HomeViewModel : ObservableObject
         {
             CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
 
-            string code = ex.Result.Errors.First().Value.First();
+            string code = ex.Result?.Errors?.FirstOrDefault().Value?.FirstOrDefault();
             string errorMessage = "error_online_installments_" + code;
 
             // An unknown error code falls back to the generic message rather than the raw key,
@@ -693,7 +693,7 @@ public partial class HomeViewModel : ObservableObject
         {
            
 
-            string code = ex.Result.Errors.First().Value.First();
+            string code = ex.Result?.Errors?.FirstOrDefault().Value?.FirstOrDefault();
             string errorMessage = "blockage_error_" + code;
 
             errorMessage = AppResources.ResourceManager.GetString(errorMessage) ?? AppResources.nastana_greska;
@@ -746,7 +746,7 @@ public partial class HomeViewModel : ObservableObject
         {
 
 
-            string code = ex.Result.Errors.First().Value.First();
+            string code = ex.Result?.Errors?.FirstOrDefault().Value?.FirstOrDefault();
             string errorMessage = "delockage_error_" + code;
 
             errorMessage = AppResources.ResourceManager.GetString(errorMessage) ?? AppResources.nastana_greska;

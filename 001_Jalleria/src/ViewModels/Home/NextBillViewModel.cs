@@ -125,12 +125,16 @@ public partial class NextBillViewModel: ObservableObject {
             var toast = CancellationTokenSource.CreateLinkedTokenSource(new CancellationTokenSource().Token);
 
             // Only a 401 clears the stored token and returns to sign-in. Other API status codes
-            // end here with no message.
+            // show the generic error.
             if (t.StatusCode == 401) {
                 var errorToast = Toast.Make(AppResources.expired_session, duration: CommunityToolkit.Maui.Core.ToastDuration.Short, textSize: 14.00);
                 await errorToast.Show(toast.Token);
                 SecureStorage.Remove("AccessToken");
                 await navigationService.NavigateToAsync("LoginView");
+            }
+            else {
+                var errorToast = Toast.Make(AppResources.nastana_greska, duration: CommunityToolkit.Maui.Core.ToastDuration.Short, textSize: 14.00);
+                await errorToast.Show(toast.Token);
             }
         }
         catch (Exception ax) {

@@ -113,12 +113,17 @@ public partial class PaymentsViewModel : ObservableObject {
             var toast = CancellationTokenSource.CreateLinkedTokenSource(new CancellationTokenSource().Token);
 
             // A 401 means the session expired, so the stored login is removed before navigating,
-            // and sign-in then starts without the old token.
+            // and sign-in then starts without the old token. Any other status shows the generic
+            // error.
             if (t.StatusCode == 401) {
                 var errorToast = Toast.Make(AppResources.expired_session, duration: CommunityToolkit.Maui.Core.ToastDuration.Short, textSize: 14.00);
                 await errorToast.Show(toast.Token);
                 SecureStorage.Remove("AccessToken");
                 await _navigationService.NavigateToAsync("LoginView");
+            }
+            else {
+                var errorToast = Toast.Make(AppResources.nastana_greska, duration: CommunityToolkit.Maui.Core.ToastDuration.Short, textSize: 14.00);
+                await errorToast.Show(toast.Token);
             }
         }
         catch (Exception ax) {

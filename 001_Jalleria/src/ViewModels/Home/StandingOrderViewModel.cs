@@ -169,7 +169,7 @@ namespace Jalleria.ViewModels.Home
                 }
                 // The lookup key is "error_108_" plus the first value of the first error entry; a
                 // value of "5" gives "error_108_5".
-                var firstErrorId = "error_108_" + ex.Result.Errors.First().Value.First();
+                var firstErrorId = "error_108_" + ex.Result?.Errors?.FirstOrDefault().Value?.FirstOrDefault();
 
                 // When no localized string matches the key, the raw key itself is shown.
                 string errorMessage = AppResources.ResourceManager.GetString(firstErrorId) ?? firstErrorId;

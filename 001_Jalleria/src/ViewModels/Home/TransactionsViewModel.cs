@@ -99,14 +99,19 @@ public partial class TransactionsViewModel : ObservableObject
         {
             var cancellationTokenSource = new CancellationTokenSource();
 
-            // Only 401 is handled here: the stored token is removed and the user is sent to login.
-            // Other API status codes are swallowed without feedback.
+            // A 401 removes the stored token and sends the user to login; other API status codes
+            // show the generic error.
             if (apiException.StatusCode == 401)
             {
                 var toast3 = Toast.Make(AppResources.expired_session, textSize: 14);
                 await toast3.Show(cancellationTokenSource.Token);
                 SecureStorage.Remove("AccessToken");
                 await navigationService.NavigateToAsync("LoginView");
+            }
+            else
+            {
+                var toast3 = Toast.Make(AppResources.nastana_greska, textSize: 14);
+                await toast3.Show(cancellationTokenSource.Token);
             }
         }
         catch (Exception ex)
@@ -182,8 +187,8 @@ public partial class TransactionsViewModel : ObservableObject
         {
             var cancellationTokenSource = new CancellationTokenSource();
             // Takes the first value of the first error entry and maps it to a localized message
-            // key; an unknown key falls back to the generic error text.
-            var errorKey = ex.Result.Errors.First().Value.First();
+            // key; an unknown key, or no error entry, falls back to the generic error text.
+            var errorKey = ex.Result?.Errors?.FirstOrDefault().Value?.FirstOrDefault();
             string message = "error_cahnge_transaction_installments_" + errorKey;
             message = AppResources.ResourceManager.GetString(message) ?? AppResources.nastana_greska;
             await _alertService.ShowAlertAsync("", message, "OK");

@@ -99,12 +99,8 @@ public partial class CashBackViewModel : ObservableObject
                 }
             }
 
-            // These flags are only ever set to true here, never reset, so a later fetch on the
-            // same instance keeps them.
-            if (CashbackList.Count == 0)
-            {
-                ShouldShowZeroTransactionMessage = true;
-            }
+            // The message follows each fetch; CanPullCashBack is only ever set to true here.
+            ShouldShowZeroTransactionMessage = CashbackList.Count == 0;
             // Claiming needs a balance strictly above 300; exactly 300 does not allow it.
             if (AvailableCashBackBalance > 300)
             {
@@ -172,7 +168,7 @@ public partial class CashBackViewModel : ObservableObject
 
             // The first value of the first error entry becomes part of a resource key, e.g. code 5
             // looks up "error_pull_cashback_5"; when no such resource exists the raw key is shown.
-            var errorCode = exception.Result.Errors.First().Value.First().ToString();
+            var errorCode = exception.Result?.Errors?.FirstOrDefault().Value?.FirstOrDefault()?.ToString();
             var dynamicKey = "error_pull_cashback_" + errorCode;
             var resourceString = AppResources.ResourceManager.GetString(dynamicKey);
             var localizedString = resourceString ?? dynamicKey;

@@ -26,7 +26,10 @@ namespace Jalleria.Views.CybeRoInfo.Actions
         }
         private async void OnNavigating(object sender, WebNavigatingEventArgs e)
         {
- 
+            // The page's own content loads in place; a link is kept out of the WebView.
+            if (!e.Url.StartsWith("http"))
+                return;
+            e.Cancel = true;
 
             // Open the link in the default browser
             await Launcher.OpenAsync(e.Url);
