@@ -91,11 +91,7 @@ public class HubTests
     public void ARelatedPlaceThatCannotBeLoadedLeavesThePlaceShown()
     {
         using var phone = Phone.StartNew();
-        OpenHub(phone);
-        phone.Do("tap", "NavigateToSalePlaceCategoriesCommand");
-        phone.Do("tap", "Техника");
-        phone.Do("tap", "Бела техника");
-        phone.Do("tap", "Техно Центар Плус");
+        OpenSalePlace(phone, "Бела техника", "Техно Центар Плус");
         var places = phone.Server.Store.Portal["salePlaces"].AsArray();
         places.Remove(places.First(place => (int)place["id"] == 1002));
 
@@ -113,11 +109,7 @@ public class HubTests
     {
         using var phone = Phone.StartNew();
         phone.Server.Store.Portal["salePlaces"].AsArray().First(place => (int)place["id"] == 1101)["name"] = name;
-        OpenHub(phone);
-        phone.Do("tap", "NavigateToSalePlaceCategoriesCommand");
-        phone.Do("tap", "Техника");
-        phone.Do("tap", "Мобилни телефони");
-        phone.Do("tap", name);
+        OpenSalePlace(phone, "Мобилни телефони", name);
 
         var screen = phone.Do("tap", "RouteCommand");
 
@@ -256,11 +248,25 @@ public class HubTests
         return phone.Do("tap", "tab \"Hub\"");
     }
 
+    /// <summary>Opens a place of the Техника category's <paramref name="subcategory"/> from the hub.</summary>
+    private static void OpenSalePlace(Phone phone, string subcategory, string place)
+    {
+        OpenHub(phone);
+        phone.Do("tap", "NavigateToSalePlaceCategoriesCommand");
+        phone.Do("tap", "Техника");
+        phone.Do("tap", subcategory);
+        phone.Do("tap", place);
+    }
+
+    /// <summary>The web view of the current page; call it on the UI thread.</summary>
+    private static WebView ShownWebView() =>
+        Shell.Current.CurrentPage.GetVisualTreeDescendants().OfType<WebView>().Single();
+
     /// <summary>Whether the shown web view cancels a navigation to <paramref name="url"/>.</summary>
     private static bool Navigating(Phone phone, string url) =>
-        phone.Invoke(() => ((Microsoft.Maui.IWebView)Shell.Current.CurrentPage.GetVisualTreeDescendants().OfType<WebView>().Single()).Navigating(WebNavigationEvent.NewPage, url));
+        phone.Invoke(() => ((Microsoft.Maui.IWebView)ShownWebView()).Navigating(WebNavigationEvent.NewPage, url));
 
     /// <summary>The page that the shown web view's HTML source holds.</summary>
     private static string WebHtml(Phone phone) =>
-        phone.Invoke(() => ((HtmlWebViewSource)Shell.Current.CurrentPage.GetVisualTreeDescendants().OfType<WebView>().Single().Source).Html);
+        phone.Invoke(() => ((HtmlWebViewSource)ShownWebView().Source).Html);
 }
