@@ -41,26 +41,26 @@ public partial class AppShell : Shell
         base.OnAppearing();
         // The profile header is filled only when an access token is stored. Without one, the view
         // model fields keep whatever values they already had.
-        var user = await SecureStorage.GetAsync("AccessToken");
-        if (user != null)
+        var accessToken = await SecureStorage.GetAsync("AccessToken");
+        if (accessToken != null)
         {
             // The stored token is the JSON form of LoginJwtResponseDto. Only its PersonName is
             // used here, as the display name.
-            LoginJwtResponseDto user1 = JsonConvert.DeserializeObject<LoginJwtResponseDto>(user);
+            LoginJwtResponseDto loginResponse = JsonConvert.DeserializeObject<LoginJwtResponseDto>(accessToken);
             var username = await SecureStorage.GetAsync("Username");
-            _viewModel.FullName =  user1.PersonName;
+            _viewModel.FullName =  loginResponse.PersonName;
             _viewModel.Username = username;
 
             try
             {
                 // The key holds only a file name, never a full path. The path is rebuilt against
                 // the cache directory on every appearance.
-                var exists = await SecureStorage.GetAsync("photoFile");
-                if (exists != null)
+                var photoFileName = await SecureStorage.GetAsync("photoFile");
+                if (photoFileName != null)
                 {
                     _viewModel.HasPhoto = true;
                     _viewModel.HasInitials = false;
-                    var localFilePath = Path.Combine(FileSystem.CacheDirectory, exists);
+                    var localFilePath = Path.Combine(FileSystem.CacheDirectory, photoFileName);
                     // The bytes are read once into memory. The lambda below creates a fresh
                     // MemoryStream on each call, so the image source can be loaded more than once.
                     byte[] fileBytes = System.IO.File.ReadAllBytes(localFilePath);
@@ -350,11 +350,11 @@ public partial class AppShell : Shell
 
         AddMenuItem(AppResources.doma, "side_home_svg", Home_OnClicked);
         AddMenuItem(AppResources.vtor_stepen_na_verifikacija, "side_fingerprint_svg", SecondFactorAuth_OnClicked);
-        AddMenuItem(AppResources.jazik, "side_language_svg", Laguage_OnClicked);
+        AddMenuItem(AppResources.jazik, "side_language_svg", Language_OnClicked);
         AddMenuItem(AppResources.instructions, "side_manual_svg", Instructions_OnClicked);
         AddMenuItem(AppResources.promena_licni_podatoci, "side_personal_data_svg", ChangePersonalDataClicked);
         AddMenuItem(AppResources.za_nas, "side_about_svg", About_OnClicked);
-        AddMenuItem(AppResources.tarifnik, "side_menu_tafirnik_svg", TarriffBook_OnClicked);
+        AddMenuItem(AppResources.tarifnik, "side_menu_tafirnik_svg", TariffBook_OnClicked);
         AddMenuItem(AppResources.kontakt, "side_contact_svg", Contact_OnClicked);
         AddMenuItem(AppResources.prijavi_problem, "side_contact_svg", ReportProblem_OnClicked);
         AddMenuItem(AppResources.elektronski_asistent, "chatbot_svg", Chatbot_OnClicked);
@@ -371,7 +371,7 @@ public partial class AppShell : Shell
         await Shell.Current.GoToAsync(nameof(Contact));
         Shell.Current.FlyoutIsPresented = false;
     }
-    private async void Laguage_OnClicked(object sender, EventArgs e)
+    private async void Language_OnClicked(object sender, EventArgs e)
     {
         await Shell.Current.GoToAsync(nameof(LanguagePicker));
         Shell.Current.FlyoutIsPresented = false;
@@ -419,7 +419,7 @@ public partial class AppShell : Shell
         Shell.Current.FlyoutIsPresented = false;
     }
     
-    private async void TarriffBook_OnClicked(object sender, EventArgs e)
+    private async void TariffBook_OnClicked(object sender, EventArgs e)
     {
         await Shell.Current.GoToAsync(nameof(TariffBook));
         Shell.Current.FlyoutIsPresented = false;
@@ -471,13 +471,13 @@ public partial class AppShell : Shell
                     
                     // The header is refreshed by reading the same key and file that OnAppearing
                     // uses, so both paths show the same image.
-                    var exists = await SecureStorage.GetAsync("photoFile");
-                    if (exists != null)
+                    var photoFileName = await SecureStorage.GetAsync("photoFile");
+                    if (photoFileName != null)
                     {
                         _viewModel.HasPhoto = true;
                         _viewModel.HasInitials = false;
-                        var localFilePath1 = Path.Combine(FileSystem.CacheDirectory, exists);
-                        byte[] fileBytes = System.IO.File.ReadAllBytes(localFilePath1);
+                        var storedPhotoPath = Path.Combine(FileSystem.CacheDirectory, photoFileName);
+                        byte[] fileBytes = System.IO.File.ReadAllBytes(storedPhotoPath);
             
                         _viewModel.CapturedImage = ImageSource.FromStream(() => new MemoryStream(fileBytes));
                     }
@@ -527,13 +527,13 @@ public partial class AppShell : Shell
                 
                 popup.Dismiss();
                 
-                var exists = await SecureStorage.GetAsync("photoFile");
-                if (exists != null)
+                var photoFileName = await SecureStorage.GetAsync("photoFile");
+                if (photoFileName != null)
                 {
                     _viewModel.HasPhoto = true;
                     _viewModel.HasInitials = false;
-                    var localFilePath1 = Path.Combine(FileSystem.CacheDirectory, exists);
-                    byte[] fileBytes = System.IO.File.ReadAllBytes(localFilePath1);
+                    var storedPhotoPath = Path.Combine(FileSystem.CacheDirectory, photoFileName);
+                    byte[] fileBytes = System.IO.File.ReadAllBytes(storedPhotoPath);
         
                     _viewModel.CapturedImage = ImageSource.FromStream(() => new MemoryStream(fileBytes));
                 }

@@ -98,7 +98,7 @@ public class StartAndShellTests
         using var phone = Phone.StartNew();
         phone.SignIn();
         phone.Run("menu");
-        phone.Do("tap", "Laguage_OnClicked");
+        phone.Do("tap", "Language_OnClicked");
         // The list holds MK, then SQ.
         Assert.StartsWith("== HomeView", phone.Run("tap 2"));
 
@@ -107,7 +107,7 @@ public class StartAndShellTests
         Assert.Equal("Jalleria.Resources.AppResources_SQ", StringTables().BaseName);
         phone.SignIn();
         phone.Run("menu");
-        phone.Do("tap", "Laguage_OnClicked");
+        phone.Do("tap", "Language_OnClicked");
         var picker = phone.Invoke(() => (LanguagePickerViewModel)Shell.Current.CurrentPage.BindingContext);
         Assert.Equal("SQ", picker.Languages.Single(language => language.IsSelected).LocalizationLabel);
     }
@@ -182,7 +182,7 @@ public class StartAndShellTests
     }
 
     [Theory]
-    [InlineData("TarriffBook_OnClicked", "TariffBook", "<td>Годишна членарина, Класик картичка</td>")]
+    [InlineData("TariffBook_OnClicked", "TariffBook", "<td>Годишна членарина, Класик картичка</td>")]
     [InlineData("Chatbot_OnClicked", "Chatbot", "web https://cardissuer.example/chatbot/")]
     [InlineData("ReportProblem_OnClicked", "TicketCreationView", "SubmitTicketCommand")]
     public void AMenuEntryOpensItsPage(string entry, string page, string shown)

@@ -113,11 +113,11 @@ namespace Jalleria.Service.Impl
             HttpResponseMessage response = await _httpClient.GetAsync("dci-lounges/v2/cities?country=" + Uri.EscapeDataString(country ?? ""));
             if (response.IsSuccessStatusCode)
             {
-                var responseBody = JsonConvert.DeserializeObject<CityWrapper>(await response.Content.ReadAsStringAsync());
+                var cityWrapper = JsonConvert.DeserializeObject<CityWrapper>(await response.Content.ReadAsStringAsync());
 
                 // Each city DTO is mapped to ResultCity and only its City is kept; unlike
                 // GetAirports, deserialization errors are not caught here.
-                return responseBody.Cities.Select(x => _mapper.Map<ResultCity>(x)).Select(x => x.City).ToList();
+                return cityWrapper.Cities.Select(x => _mapper.Map<ResultCity>(x)).Select(x => x.City).ToList();
             }
             return null;
         }
@@ -135,10 +135,10 @@ namespace Jalleria.Service.Impl
             HttpResponseMessage response = await _httpClient.GetAsync("dci-lounges/v2/countries");
             if (response.IsSuccessStatusCode)
             {
-                var responseBody = JsonConvert.DeserializeObject<CountryWrapper>(await response.Content.ReadAsStringAsync());
+                var countryWrapper = JsonConvert.DeserializeObject<CountryWrapper>(await response.Content.ReadAsStringAsync());
 
                 // Same shape as GetCities: map each entry to Result and keep its Country.
-                return responseBody.Counties.Select(x => _mapper.Map<Result>(x)).Select(x => x.Country).ToList();
+                return countryWrapper.Counties.Select(x => _mapper.Map<Result>(x)).Select(x => x.Country).ToList();
             }
             return null;
         }

@@ -23,7 +23,7 @@ namespace Jalleria.Service.Impl
             // MK uses the neutral AppResources file; any other label loads AppResources_{label}.
             var resourceName = language.LocalizationLabel == "MK" ? "AppResources" : $"AppResources_{language.LocalizationLabel}";
             var baseName = $"Jalleria.Resources.{resourceName}";
-            var fullQualifiedResourceName = $"Jalleria.Resources.{resourceName}, {"Jalleria"}";
+            var fullQualifiedResourceName = $"Jalleria.Resources.{resourceName}, Jalleria";
             // Replaces the generated resource class's cached ResourceManager by reflection so
             // later AppResources lookups read the chosen language; this depends on the private
             // field name resourceMan.
@@ -41,9 +41,7 @@ namespace Jalleria.Service.Impl
 
         public void InitializeLanguage()
         {
-            var lang = GetLanguage();
-
-            SetLanguage(lang);
+            SetLanguage(GetLanguage());
         }
     }
 }

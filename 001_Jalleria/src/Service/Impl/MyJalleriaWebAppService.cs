@@ -17,13 +17,13 @@ namespace Jalleria.Service.Impl
         public async Task<string> GetInviteFriendText(string language)
         {
             // The address is absolute, so any BaseAddress on the injected client is not applied.
-            var relativeUrl = $"https://webapp.example//api/Resources/GetInviteFriendText/{language}";
+            var url = $"https://webapp.example//api/Resources/GetInviteFriendText/{language}";
 
-            var httpResponse = await _httpClient.GetAsync(relativeUrl);
+            var httpResponse = await _httpClient.GetAsync(url);
             // Non-success statuses throw here.
             httpResponse.EnsureSuccessStatusCode();
 
-            var response = JsonConvert.DeserializeObject<InviteFriendResponseDto>(await httpResponse.Content.ReadAsStringAsync()); ;
+            var response = JsonConvert.DeserializeObject<InviteFriendResponseDto>(await httpResponse.Content.ReadAsStringAsync());
 
             // A null body or missing Text gives an empty string.
             return response?.Text ?? "";
