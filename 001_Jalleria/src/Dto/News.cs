@@ -29,18 +29,18 @@ public class NewsDto : IMapFrom<News>
         {
             // The getter builds a full HTML page with viewport and styles each time it is read, so
             // a serializer reading Description gets the wrapped page, not the raw text.
-            string header = "<html><meta name='viewport' content='initial-scale=1, maximum-scale=1, user-scalable=no, width=device-width'>";
-            header += "<head><style>";
-            header += "img {width: 100%%; height: auto;} ";
-            header += "h1 {color:#0069aa;font-size: 18px;} ";
-            header += "body {color:#666;font-family: Verdana, Geneva, sans-serif;font-size: 13px;padding:15px 15 15px 15px;}";
-            header += "></style></head><body>";
+            string html = "<html><meta name='viewport' content='initial-scale=1, maximum-scale=1, user-scalable=no, width=device-width'>";
+            html += "<head><style>";
+            html += "img {width: 100%%; height: auto;} ";
+            html += "h1 {color:#0069aa;font-size: 18px;} ";
+            html += "body {color:#666;font-family: Verdana, Geneva, sans-serif;font-size: 13px;padding:15px 15 15px 15px;}";
+            html += "></style></head><body>";
             // Title is inserted as-is, without encoding.
-            header += "<h1>" + Title + "</h1>";
+            html += "<h1>" + Title + "</h1>";
             // Strips target="_blank" from links; a news item without a description has an empty
             // body.
-            header += _description?.Replace("target=\"_blank\"", "") + "</body>";
-            return header;
+            html += _description?.Replace("target=\"_blank\"", "") + "</body>";
+            return html;
         }
         set
         {

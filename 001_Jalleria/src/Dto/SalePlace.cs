@@ -86,17 +86,17 @@ public class RelatedSalePlaces
         {
             // Only JToken input is handled; any other value, including null, leaves the previous
             // _item unchanged.
-            JToken temp = value as JToken;
-            if (temp is JArray)
+            JToken token = value as JToken;
+            if (token is JArray)
             {
                 // An array becomes List<SalePlace> directly.
-                _item = temp.ToObject<List<SalePlace>>();
+                _item = token.ToObject<List<SalePlace>>();
             }
-            else if (temp is JObject)
+            else if (token is JObject)
             {
                 // A single object is wrapped in a one-element list, so readers always see
                 // List<SalePlace>.
-                _item = new List<SalePlace> { temp.ToObject<SalePlace>() };
+                _item = new List<SalePlace> { token.ToObject<SalePlace>() };
             }
         }
     }

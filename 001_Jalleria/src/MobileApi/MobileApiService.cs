@@ -69,11 +69,11 @@ namespace Jalleria.MobileApi
         /// </summary>
         public async Task<PersonalDataUpdate> GetPersonalData()
         {
-            var persondId = JsonConvert.DeserializeObject<LoginJwtResponseDto>(await SecureStorage.GetAsync("AccessToken")).PersonId;
+            var personId = JsonConvert.DeserializeObject<LoginJwtResponseDto>(await SecureStorage.GetAsync("AccessToken")).PersonId;
 
             var request = new PersonalDataRequestDto
             {
-                PersonId = persondId
+                PersonId = personId
             };
             var content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
 
@@ -133,7 +133,7 @@ namespace Jalleria.MobileApi
         {
             var token = await SecureStorage.GetAsync("AccessToken");
 
-            var persondId = JsonConvert.DeserializeObject<LoginJwtResponseDto>(token).PersonId;
+            var personId = JsonConvert.DeserializeObject<LoginJwtResponseDto>(token).PersonId;
 
             // Salary is set aside and nulled for the mapping because the request needs a decimal,
             // not text; the caller's data get it back.
@@ -155,7 +155,7 @@ namespace Jalleria.MobileApi
                 requestDto.Salary = 0;
             }
                
-            requestDto.PersonId = persondId;
+            requestDto.PersonId = personId;
             // Null fields get defaults so the request always carries values.
             if(requestDto.HomeAddressAdditional == null)
             {
@@ -172,8 +172,7 @@ namespace Jalleria.MobileApi
             // On success the data is fetched again, so the caller sees what the server stored.
             if (response.IsSuccessStatusCode)
             {
-                var result = await GetPersonalData();
-                return result;
+                return await GetPersonalData();
             }
             return null;
         }

@@ -113,7 +113,7 @@ namespace MobileApi
         /// broj na rati
         /// </summary>
         [JsonProperty("onlineInstallmetns", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-        public int OnlineInstallmetns { get; set; }
+        public int OnlineInstallments { get; set; }
 
         public string PanDisplay => "**** **** **** " + Pan;
         public string CardImageUrl => "https://assets.example/uploads/cards/" + CardImageName;

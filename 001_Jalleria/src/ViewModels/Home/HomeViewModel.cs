@@ -558,7 +558,7 @@ public partial class HomeViewModel : ObservableObject
         bool toReturn = false;
         // A value of 1 means installments are on, so confirming turns them off. Any other value
         // means off, and confirming turns them on.
-        if (PersonCard.OnlineInstallmetns == 1)
+        if (PersonCard.OnlineInstallments == 1)
         {
             bool confirm = await _alertService.ShowConfirmationAsync(string.Empty, AppResources.has_online_installments_description, AppResources.da, AppResources.ne);
 
