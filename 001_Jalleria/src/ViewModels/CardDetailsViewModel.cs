@@ -49,8 +49,8 @@ namespace Jalleria.ViewModels
 			catch (Exception ex)
 			{
 				var cancellationTokenSource = new CancellationTokenSource();
-				var toast1 = Toast.Make(ex.Message, ToastDuration.Short, 14);
-				toast1.Show(cancellationTokenSource.Token);
+				var toast = Toast.Make(ex.Message, ToastDuration.Short, 14);
+				toast.Show(cancellationTokenSource.Token);
 			}
 		}
 
@@ -127,8 +127,8 @@ namespace Jalleria.ViewModels
 			catch (Exception ex)
 			{
 				var cancellationTokenSource = new CancellationTokenSource();
-				var toast1 = Toast.Make(ex.Message, ToastDuration.Short, 14);
-				await toast1.Show(cancellationTokenSource.Token);
+				var toast = Toast.Make(ex.Message, ToastDuration.Short, 14);
+				await toast.Show(cancellationTokenSource.Token);
 			}
 		}
 	}

@@ -82,23 +82,23 @@ namespace Jalleria.ViewModels
 				// reuse the rejected session.
 				if (ex.StatusCode == 401)
 				{
-					var toast1 = Toast.Make(AppResources.expired_session, ToastDuration.Short, 14);
-					await toast1.Show(cancellationTokenSource.Token);
+					var toast = Toast.Make(AppResources.expired_session, ToastDuration.Short, 14);
+					await toast.Show(cancellationTokenSource.Token);
 					Microsoft.Maui.Storage.SecureStorage.Remove("AccessToken");
 					await _navigationService.NavigateToAsync("LoginView", null);
 				}
 				else
 				{
 					cancellationTokenSource = new CancellationTokenSource();
-					var toast1 = Toast.Make(AppResources.nastana_greska, ToastDuration.Short, 14);
-					await toast1.Show(cancellationTokenSource.Token);
+					var toast = Toast.Make(AppResources.nastana_greska, ToastDuration.Short, 14);
+					await toast.Show(cancellationTokenSource.Token);
 				}
 			}
 			catch (Exception ex)
 			{
 				var cancellationTokenSource = new CancellationTokenSource();
-				var toast1 = Toast.Make(AppResources.nastana_greska, ToastDuration.Short, 14);
-				await toast1.Show(cancellationTokenSource.Token);
+				var toast = Toast.Make(AppResources.nastana_greska, ToastDuration.Short, 14);
+				await toast.Show(cancellationTokenSource.Token);
 			}
 		}
 
@@ -138,8 +138,8 @@ namespace Jalleria.ViewModels
 				var cancellationTokenSource = new CancellationTokenSource();
 				if (ex.StatusCode == 401)
 				{
-					var toast1 = Toast.Make(AppResources.expired_session, ToastDuration.Short, 14);
-					await toast1.Show(cancellationTokenSource.Token);
+					var toast = Toast.Make(AppResources.expired_session, ToastDuration.Short, 14);
+					await toast.Show(cancellationTokenSource.Token);
 					Microsoft.Maui.Storage.SecureStorage.Remove("AccessToken");
 					await _navigationService.NavigateToAsync("LoginView", null);
 				}

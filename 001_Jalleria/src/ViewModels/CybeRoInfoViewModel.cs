@@ -19,7 +19,7 @@ namespace Jalleria.ViewModels
     {
         private readonly INavigationService navigationService;
         private readonly IMyJalleriaWebAppService _myJalleriaWebAppService;
-        private readonly ILocalizationService _localizationSerrvice;
+        private readonly ILocalizationService _localizationService;
         private readonly IPublicApiService _publicApiService;
         private readonly IZallazoService _zallazoService;
         private readonly IQRCodeService _qrCodeService;
@@ -54,11 +54,11 @@ namespace Jalleria.ViewModels
         private readonly IReferralCacheService _referralCacheService;
 
         public CybeRoInfoViewModel(INavigationService navigationService,
-            IMyJalleriaWebAppService myJalleriaWebAppService, ILocalizationService localizationSerrvice, IPublicApiService publicApiService, IZallazoService zallazoService, IQRCodeService qrCodeService, IReferralCacheService referralCacheService)
+            IMyJalleriaWebAppService myJalleriaWebAppService, ILocalizationService localizationService, IPublicApiService publicApiService, IZallazoService zallazoService, IQRCodeService qrCodeService, IReferralCacheService referralCacheService)
         {
             this.navigationService = navigationService;
             _myJalleriaWebAppService = myJalleriaWebAppService;
-            _localizationSerrvice = localizationSerrvice;
+            _localizationService = localizationService;
             _publicApiService = publicApiService;
             _zallazoService = zallazoService;
             _qrCodeService = qrCodeService;
@@ -167,7 +167,7 @@ namespace Jalleria.ViewModels
             }
             try
             {
-                var language = _localizationSerrvice.GetLanguage()?.LocalizationLabel ?? "";
+                var language = _localizationService.GetLanguage()?.LocalizationLabel ?? "";
 
                 // An empty label means no language is available; the text is cleared instead of
                 // requesting it with an empty language.
@@ -218,13 +218,13 @@ namespace Jalleria.ViewModels
             try
             {
                 var currentActions = await _publicApiService.GetActions();
-                var model = await SecureStorage.GetAsync("SeenActions");
+                var seenActionsJson = await SecureStorage.GetAsync("SeenActions");
                 // Without a stored "SeenActions" list, every current offer is written to
                 // "NotSeenActions", so a first run flags all offers as unseen.
-                if (model != null)
+                if (seenActionsJson != null)
                 {
-                    var actionsModel = JsonConvert.DeserializeObject<List<Models.Action>>(model);
-                    var seenActionsIds = actionsModel.Select(x => x.Id).ToList();
+                    var seenActions = JsonConvert.DeserializeObject<List<Models.Action>>(seenActionsJson);
+                    var seenActionsIds = seenActions.Select(x => x.Id).ToList();
                     // Offers are matched to seen ones by Id only; a seen Id that no longer appears
                     // among current offers has no effect.
                     currentActions = currentActions.Where(x => !seenActionsIds.Contains(x.Id)).ToList();

@@ -109,7 +109,7 @@ namespace Jalleria.ViewModels
                 // Any exception from MailAddress counts as an invalid address. An invalid e-mail
                 // returns before the password is checked, so the password flag keeps its previous
                 // value.
-                MailAddress mailServer = new MailAddress(Email);
+                MailAddress mailAddress = new MailAddress(Email);
                 HasEmailError = false;
             }
             catch
@@ -173,8 +173,8 @@ namespace Jalleria.ViewModels
                 {
                     message = AppResources.error_201_10;
                 }
-                var retUnauthorized = Toast.Make(message, textSize: 14);
-                await retUnauthorized.Show(source.Token);
+                var toast = Toast.Make(message, textSize: 14);
+                await toast.Show(source.Token);
             }
             catch(Exception ex)
             {
@@ -184,12 +184,12 @@ namespace Jalleria.ViewModels
                 var source = new CancellationTokenSource();
                 if (accessType == NetworkAccess.None || accessType == NetworkAccess.Unknown)
                 {
-                    var ret = Toast.Make(AppResources.no_internet_connection, textSize: 14);
-                    await ret.Show(source.Token);
+                    var offlineToast = Toast.Make(AppResources.no_internet_connection, textSize: 14);
+                    await offlineToast.Show(source.Token);
                     return;
                 }
-                var retUnauthorized = Toast.Make(AppResources.nastana_greska, textSize: 14);
-                await retUnauthorized.Show(source.Token);
+                var toast = Toast.Make(AppResources.nastana_greska, textSize: 14);
+                await toast.Show(source.Token);
             }
         }
 
@@ -295,8 +295,8 @@ namespace Jalleria.ViewModels
                                 return;
                             }
                             var source = new CancellationTokenSource();
-                            var retUnauthorized = Toast.Make(ex.Message, textSize: 14);
-                            await retUnauthorized.Show(source.Token);
+                            var toast = Toast.Make(ex.Message, textSize: 14);
+                            await toast.Show(source.Token);
                         }
                     }
                 }
@@ -304,8 +304,8 @@ namespace Jalleria.ViewModels
                 {
                     // Covers failures of the availability check and the prompt itself.
                     var source = new CancellationTokenSource();
-                    var retUnauthorized = Toast.Make("Проблем при најава со биометрика, најавете се со корисничко име и лозинка", textSize: 14);
-                    await retUnauthorized.Show(source.Token);
+                    var toast = Toast.Make("Проблем при најава со биометрика, најавете се со корисничко име и лозинка", textSize: 14);
+                    await toast.Show(source.Token);
                 }
 
                 return;

@@ -28,10 +28,10 @@ public partial class Pin2ViewModel : ObservableObject
 	[RelayCommand]
 	public async Task UserEndTheCode()
 	{
-		var acessToken = await SecureStorage.GetAsync("AccessToken");
+		var accessToken = await SecureStorage.GetAsync("AccessToken");
 		var pin = new PinCredentials()
 		{
-			Token = acessToken,
+			Token = accessToken,
 			Pin = Pin
 		};
 		// The first entry arrives through the FirstPin query property. Only a match saves the

@@ -55,8 +55,8 @@ namespace Jalleria.ViewModels
 		}
 		private async void TappedCommandMethod(object obj)
 		{
-			Syncfusion.Maui.ListView.ItemTappedEventArgs pinChangedEventArgs = obj as Syncfusion.Maui.ListView.ItemTappedEventArgs;
-			var relatedPlace = pinChangedEventArgs.DataItem as SalePlace;
+			Syncfusion.Maui.ListView.ItemTappedEventArgs tappedEventArgs = obj as Syncfusion.Maui.ListView.ItemTappedEventArgs;
+			var relatedPlace = tappedEventArgs.DataItem as SalePlace;
 			// A tapped related place replaces SalePlace, with its image, on this same page.
 			SalePlaceId = relatedPlace.Id;
 			try

@@ -58,21 +58,21 @@ namespace Jalleria.ViewModels.Airports
             // used only then.
             if (SelectedCountry == null && SelectedCity == null)
             {
-                var locatgedCountryCity = await GetPlacemarkAsync();
+                var locatedPlacemark = await GetPlacemarkAsync();
 
-                if (locatgedCountryCity != null)
+                if (locatedPlacemark != null)
                 {
-                    airports = await _discoverApiService.GetAirports(locatgedCountryCity.CountryName, locatgedCountryCity.Locality);
+                    airports = await _discoverApiService.GetAirports(locatedPlacemark.CountryName, locatedPlacemark.Locality);
 
                     // The located locality may not match a city name in the API, so the first
                     // listed city of that country is tried next.
                     if(airports == null || airports.Count == 0)
                     {
                         
-                        cities = await _discoverApiService.GetCities(locatgedCountryCity.CountryName);
+                        cities = await _discoverApiService.GetCities(locatedPlacemark.CountryName);
                         if(cities != null && cities.Count > 0)
                         {
-                            SelectedCountry = locatgedCountryCity.CountryName;
+                            SelectedCountry = locatedPlacemark.CountryName;
                             SelectedCity = cities[0].Name;
                             airports = await _discoverApiService.GetAirports(SelectedCountry, SelectedCity);
 
@@ -80,8 +80,8 @@ namespace Jalleria.ViewModels.Airports
                     }
                     else
                     {
-                        SelectedCountry = locatgedCountryCity.CountryName;
-                        SelectedCity = locatgedCountryCity.Locality;
+                        SelectedCountry = locatedPlacemark.CountryName;
+                        SelectedCity = locatedPlacemark.Locality;
                     }
                 }
                 // Also reached when location fails, leaving airports empty.
@@ -182,10 +182,10 @@ namespace Jalleria.ViewModels.Airports
         {
             // Throws if the tap argument is not an ItemTappedEventArgs; a non-Airport item passes
             // null on to the details page.
-            var selectedItems = (obj as ItemTappedEventArgs).DataItem as Airport;
+            var selectedAirport = (obj as ItemTappedEventArgs).DataItem as Airport;
 
             var nav = new Dictionary<string, object>();
-            nav.Add("Airport", selectedItems);
+            nav.Add("Airport", selectedAirport);
             await _navigationService.NavigateToAsync($"{nameof(Views.CybeRoInfo.Airports.AirportDetailsView)}", nav);
 
         }

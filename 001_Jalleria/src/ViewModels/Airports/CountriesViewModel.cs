@@ -12,7 +12,7 @@ namespace Jalleria.ViewModels.Airports
     /// </summary>
     public class CountriesViewModel : ObservableObject
     {
-        private readonly INavigationService _navigationSerivce;
+        private readonly INavigationService _navigationService;
         private readonly IDiscoverApiService _discoverApiService;
 
         private Command<object> tappedCommand;
@@ -33,7 +33,7 @@ namespace Jalleria.ViewModels.Airports
 
         public CountriesViewModel(INavigationService navigationService, IDiscoverApiService discoverApiService)
         {
-            _navigationSerivce = navigationService;
+            _navigationService = navigationService;
             _discoverApiService = discoverApiService;
 
           
@@ -71,7 +71,7 @@ namespace Jalleria.ViewModels.Airports
             };
 
 
-            await _navigationSerivce.NavigateToAsync("AirportsView", navigationParameters);
+            await _navigationService.NavigateToAsync("AirportsView", navigationParameters);
         }
     }
 }

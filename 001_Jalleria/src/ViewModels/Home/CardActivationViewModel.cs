@@ -30,8 +30,8 @@ public partial class CardActivationViewModel : ObservableObject
         _navigationService = navigationService;
         _alertService = alertService;
         _httpClient = httpClientFactory.CreateClient("MobileApi");
-        LoginJwtResponseDto obj = JsonConvert.DeserializeObject<LoginJwtResponseDto>(SecureStorage.GetAsync("AccessToken").Result);
-        _httpClient.DefaultRequestHeaders.Add("Authorization", "Bearer " + obj.Jwt);
+        LoginJwtResponseDto loginResponse = JsonConvert.DeserializeObject<LoginJwtResponseDto>(SecureStorage.GetAsync("AccessToken").Result);
+        _httpClient.DefaultRequestHeaders.Add("Authorization", "Bearer " + loginResponse.Jwt);
     }
 
     public async Task SendOtpCodeForCardActivation()

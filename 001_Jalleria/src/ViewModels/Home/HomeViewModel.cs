@@ -87,12 +87,12 @@ public partial class HomeViewModel : ObservableObject
 		_httpClientFactory = httpClientFactory;
 		_httpClient = httpClientFactory.CreateClient("MobileApi");
 		// This blocks on SecureStorage with .Result inside the constructor. It throws if no
-		// "AccessToken" is stored, because obj is then null. The header is added once per created
+		// "AccessToken" is stored, because loginResponse is then null. The header is added once per created
 		// client, and setJwt only adds it when none exists, so a later token is not applied to
 		// this client.
-		LoginJwtResponseDto obj = JsonConvert.DeserializeObject<LoginJwtResponseDto>(SecureStorage.GetAsync("AccessToken").Result);
-		_httpClient.DefaultRequestHeaders.Add("Authorization", "Bearer " + obj.Jwt);
-		PersonId = obj.PersonId;
+		LoginJwtResponseDto loginResponse = JsonConvert.DeserializeObject<LoginJwtResponseDto>(SecureStorage.GetAsync("AccessToken").Result);
+		_httpClient.DefaultRequestHeaders.Add("Authorization", "Bearer " + loginResponse.Jwt);
+		PersonId = loginResponse.PersonId;
 
         CustomBrushes = new List<Microsoft.Maui.Controls.Brush>
         {
@@ -113,15 +113,14 @@ public partial class HomeViewModel : ObservableObject
 	public async Task setJwt()
 	{
         string jwt = await SecureStorage.GetAsync("AccessToken");
-        LoginJwtResponseDto obj = JsonConvert.DeserializeObject<LoginJwtResponseDto>(jwt);
-        IEnumerable<string> val;
+        LoginJwtResponseDto loginResponse = JsonConvert.DeserializeObject<LoginJwtResponseDto>(jwt);
         // The Authorization header is added only if missing, so a refreshed token in storage never
         // replaces the one already on the client. PersonId is still updated from the new token.
-        if (!_httpClient.DefaultRequestHeaders.TryGetValues("Authorization", out val))
+        if (!_httpClient.DefaultRequestHeaders.TryGetValues("Authorization", out _))
         {
-            _httpClient.DefaultRequestHeaders.Add("Authorization", "Bearer " + obj.Jwt);
+            _httpClient.DefaultRequestHeaders.Add("Authorization", "Bearer " + loginResponse.Jwt);
         }
-        PersonId = obj.PersonId;
+        PersonId = loginResponse.PersonId;
     }
 
     readonly IReferralCacheService _referralCacheService;
@@ -211,7 +210,7 @@ public partial class HomeViewModel : ObservableObject
 
         // This path uses the card list captured in the login token, which can be older than the
         // server state.
-        LoginJwtResponseDto obj = JsonConvert.DeserializeObject<LoginJwtResponseDto>(jwt);
+        LoginJwtResponseDto loginResponse = JsonConvert.DeserializeObject<LoginJwtResponseDto>(jwt);
 
        
         try
@@ -225,9 +224,9 @@ public partial class HomeViewModel : ObservableObject
             Cards = new ObservableCollection<PersonCard>();
         }
 
-        foreach (PersonCard item in obj.PersonCards)
+        foreach (PersonCard item in loginResponse.PersonCards)
         {
-            item.CardHolderName = obj.PersonName.ToUpper();
+            item.CardHolderName = loginResponse.PersonName.ToUpper();
             if (item.IsVisible)
             {
                 Cards.Add(item);
@@ -432,22 +431,22 @@ public partial class HomeViewModel : ObservableObject
     /// </summary>
     public async Task NavigateToPushNotificationDetails(string campaignId)
     {
-        PushNotificationDetails toReturn = null;
+        PushNotificationDetails notification = null;
         foreach (var item in PushNotifications)
         {
 
             if (item.CampaignId.ToString() == campaignId)
             {
-                toReturn = item;
+                notification = item;
                 break;
             }
         }
-        if(toReturn != null)
-            toReturn.Content = toReturn.Content.Replace("target=\"_blank\"", "");
+        if(notification != null)
+            notification.Content = notification.Content.Replace("target=\"_blank\"", "");
 
         Dictionary<string, object> whereMap = new Dictionary<string, object>
         {
-            { "Notification", toReturn }
+            { "Notification", notification }
         };
         await _navigationService.NavigateToAsync("PushNotificationDetailsView", whereMap);
     }
@@ -463,9 +462,7 @@ public partial class HomeViewModel : ObservableObject
                 PersonId = PersonId
             };
 
-            ClientDataResponseDto data = await myclient.GetDataAsync(dto);
-
-            return data;
+            return await myclient.GetDataAsync(dto);
 
         }
         catch (Exception ex)
@@ -555,7 +552,7 @@ public partial class HomeViewModel : ObservableObject
     [RelayCommand]
     public async Task ChangeOnlineInstallments()
     {
-        bool toReturn = false;
+        bool changed = false;
         // A value of 1 means installments are on, so confirming turns them off. Any other value
         // means off, and confirming turns them on.
         if (PersonCard.OnlineInstallments == 1)
@@ -564,7 +561,7 @@ public partial class HomeViewModel : ObservableObject
 
             if (!confirm)
                 return;
-            toReturn = await ChangeOnlineInstallmentsApiCall(false);
+            changed = await ChangeOnlineInstallmentsApiCall(false);
         }
         else
         {
@@ -572,13 +569,13 @@ public partial class HomeViewModel : ObservableObject
 
             if (!confirm)
                 return;
-            toReturn = await ChangeOnlineInstallmentsApiCall(true);
+            changed = await ChangeOnlineInstallmentsApiCall(true);
         }
         IsCardActionsPopupOpen = false;
 
         // Only a successful change sets "FromCashback", so the rebuilt home screen refetches
         // client data instead of using the token's card list.
-        if (toReturn)
+        if (changed)
         {
             await SecureStorage.SetAsync("FromCashback", "true");
             Application.Current.MainPage = new AppShell(_appShellViewModel);

@@ -87,7 +87,7 @@ public partial class NextBillViewModel: ObservableObject {
             // The list is cleared only after the call succeeds, so a failed fetch leaves the
             // previous items on screen.
             NextBillItems.Clear();
-            double Count = 0;
+            double total = 0;
             string dateFormat = "dd.MM.yyyy";
             // Sort the NextBillItems by date in descending order
             nextBillCosts.NextBillItems = nextBillCosts.NextBillItems.OrderByDescending(t =>
@@ -98,50 +98,48 @@ public partial class NextBillViewModel: ObservableObject {
                 return parsedDate;
             }).ToList();
 
-            foreach (var obj in nextBillCosts.NextBillItems) {
-                if (obj.NextBillItemDescription != null) {
+            foreach (var item in nextBillCosts.NextBillItems) {
+                if (item.NextBillItemDescription != null) {
                     // Descriptions arrive HTML-encoded. Decoding here means "&amp;" shows as "&".
                     // A null description is left as is.
-                    obj.NextBillItemDescription = WebUtility.HtmlDecode(obj.NextBillItemDescription);
+                    item.NextBillItemDescription = WebUtility.HtmlDecode(item.NextBillItemDescription);
                 }
-                NextBillItems.Add(obj);
+                NextBillItems.Add(item);
                 // Euro amounts are converted at the fixed rate of 61.99 denars. For example, 10
                 // EUR adds 619.9. Any other currency is added unchanged, as if it were already in
                 // denars.
-                if (obj.NextBillItemCurrency == "EUR") {
-                    Count = Count + (obj.NextBillItemAmount * 61.99);
+                if (item.NextBillItemCurrency == "EUR") {
+                    total = total + (item.NextBillItemAmount * Constants.EURO);
                 }
                 else {
-                    Count = Count + obj.NextBillItemAmount;
+                    total = total + item.NextBillItemAmount;
                 }
             }
 
             // N0 rounds to whole denars and uses the current culture's grouping, so 1234.5 shows
             // as "1,235" in English.
-            this.Total = AppResources.vkupno + " " + string.Format("{0:N0}", Count) + @" " + AppResources.mkd;
+            this.Total = AppResources.vkupno + " " + string.Format("{0:N0}", total) + @" " + AppResources.mkd;
         }
         catch (ApiException rx) {
-            var t = rx;
-            var toast = CancellationTokenSource.CreateLinkedTokenSource(new CancellationTokenSource().Token);
+            var cancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(new CancellationTokenSource().Token);
 
             // Only a 401 clears the stored token and returns to sign-in. Other API status codes
             // show the generic error.
-            if (t.StatusCode == 401) {
+            if (rx.StatusCode == 401) {
                 var errorToast = Toast.Make(AppResources.expired_session, duration: CommunityToolkit.Maui.Core.ToastDuration.Short, textSize: 14.00);
-                await errorToast.Show(toast.Token);
+                await errorToast.Show(cancellationTokenSource.Token);
                 SecureStorage.Remove("AccessToken");
                 await navigationService.NavigateToAsync("LoginView");
             }
             else {
                 var errorToast = Toast.Make(AppResources.nastana_greska, duration: CommunityToolkit.Maui.Core.ToastDuration.Short, textSize: 14.00);
-                await errorToast.Show(toast.Token);
+                await errorToast.Show(cancellationTokenSource.Token);
             }
         }
         catch (Exception ax) {
-            var t = ax;
-            var toast = CancellationTokenSource.CreateLinkedTokenSource(new CancellationTokenSource().Token);
+            var cancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(new CancellationTokenSource().Token);
             var errorToast = Toast.Make(ax.Message, duration: CommunityToolkit.Maui.Core.ToastDuration.Short, textSize: 14.00);
-            await errorToast.Show(toast.Token);
+            await errorToast.Show(cancellationTokenSource.Token);
         }
 
     }

@@ -102,37 +102,35 @@ public partial class PaymentsViewModel : ObservableObject {
             // The list is only replaced once the call returns, so an error leaves the last results
             // shown.
             Payments.Clear();
-            foreach (var obj in payments.Payments) {
+            foreach (var payment in payments.Payments) {
 
-                Payments.Add(obj);
+                Payments.Add(payment);
 
             }
         }
         catch (ApiException rx) {
-            var t = rx;
-            var toast = CancellationTokenSource.CreateLinkedTokenSource(new CancellationTokenSource().Token);
+            var cancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(new CancellationTokenSource().Token);
 
             // A 401 means the session expired, so the stored login is removed before navigating,
             // and sign-in then starts without the old token. Any other status shows the generic
             // error.
-            if (t.StatusCode == 401) {
+            if (rx.StatusCode == 401) {
                 var errorToast = Toast.Make(AppResources.expired_session, duration: CommunityToolkit.Maui.Core.ToastDuration.Short, textSize: 14.00);
-                await errorToast.Show(toast.Token);
+                await errorToast.Show(cancellationTokenSource.Token);
                 SecureStorage.Remove("AccessToken");
                 await _navigationService.NavigateToAsync("LoginView");
             }
             else {
                 var errorToast = Toast.Make(AppResources.nastana_greska, duration: CommunityToolkit.Maui.Core.ToastDuration.Short, textSize: 14.00);
-                await errorToast.Show(toast.Token);
+                await errorToast.Show(cancellationTokenSource.Token);
             }
         }
         catch (Exception ax) {
-            var t = ax;
-            var toast = CancellationTokenSource.CreateLinkedTokenSource(new CancellationTokenSource().Token);
+            var cancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(new CancellationTokenSource().Token);
             // Any non-API failure shows its raw exception message as a short toast and leaves the
             // screen where it is.
             var errorToast = Toast.Make(ax.Message, duration: CommunityToolkit.Maui.Core.ToastDuration.Short, textSize: 14.00);
-            await errorToast.Show(toast.Token);
+            await errorToast.Show(cancellationTokenSource.Token);
         }
 
     }

@@ -140,7 +140,7 @@ namespace Jalleria.ViewModels.Home
                 $"Претплатник: {SubscriberFullName}";
             try
             {
-                var _client = new swaggerClient("https://api.service.example/", _httpClient);
+                var client = new swaggerClient("https://api.service.example/", _httpClient);
 
                 SendEmailRequestDto sendEmailRequestDto = new SendEmailRequestDto
                 {
@@ -151,7 +151,7 @@ namespace Jalleria.ViewModels.Home
 
                 // The confirmation and the return to the previous screen happen only after sending
                 // succeeds; any failure keeps the user on the filled-in form.
-                await _client.SendAsync(sendEmailRequestDto);
+                await client.SendAsync(sendEmailRequestDto);
 
                 await _alertService.ShowAlertAsync("", AppResources.baranjeto_e_primeno, "OK");
 

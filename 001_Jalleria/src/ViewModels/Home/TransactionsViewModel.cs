@@ -103,22 +103,22 @@ public partial class TransactionsViewModel : ObservableObject
             // show the generic error.
             if (apiException.StatusCode == 401)
             {
-                var toast3 = Toast.Make(AppResources.expired_session, textSize: 14);
-                await toast3.Show(cancellationTokenSource.Token);
+                var toast = Toast.Make(AppResources.expired_session, textSize: 14);
+                await toast.Show(cancellationTokenSource.Token);
                 SecureStorage.Remove("AccessToken");
                 await navigationService.NavigateToAsync("LoginView");
             }
             else
             {
-                var toast3 = Toast.Make(AppResources.nastana_greska, textSize: 14);
-                await toast3.Show(cancellationTokenSource.Token);
+                var toast = Toast.Make(AppResources.nastana_greska, textSize: 14);
+                await toast.Show(cancellationTokenSource.Token);
             }
         }
         catch (Exception ex)
         {
             var cancellationTokenSource = new CancellationTokenSource();
-            var toast3 = Toast.Make(ex.Message, textSize: 14);
-            await toast3.Show(cancellationTokenSource.Token);
+            var toast = Toast.Make(ex.Message, textSize: 14);
+            await toast.Show(cancellationTokenSource.Token);
         }
     }
 
@@ -162,7 +162,7 @@ public partial class TransactionsViewModel : ObservableObject
         // Options read like "3 Рати", so the leading token before the first space is the
         // instalment count; a non-numeric token silently aborts the confirm.
         var count = SelectedInstallment.Split(' ', StringSplitOptions.None)[0];
-        if (!int.TryParse(count, out var categoryName)) return;
+        if (!int.TryParse(count, out var installments)) return;
         try
         {
             swaggerClient swaggerClient = new swaggerClient("https://api.cardservice.example/", _httpClient);
@@ -170,7 +170,7 @@ public partial class TransactionsViewModel : ObservableObject
             {
                 AccountId = PersonCard.AccountID,
                 TransactionId = SelectedTransaction.Eventno,
-                Installments = categoryName,
+                Installments = installments,
             };
             var response = await swaggerClient.ChangeTransactionInstallmentsAsync(changeInstallmentReq);
 
@@ -200,23 +200,23 @@ public partial class TransactionsViewModel : ObservableObject
 
             if (apiException.StatusCode == 401)
             {
-                var toast3 = Toast.Make(AppResources.expired_session, textSize: 14);
-                await toast3.Show(cancellationTokenSource.Token);
+                var toast = Toast.Make(AppResources.expired_session, textSize: 14);
+                await toast.Show(cancellationTokenSource.Token);
                 SecureStorage.Remove("AccessToken");
                 await navigationService.NavigateToAsync("LoginView");
             }
             else
             {
                 var cancellationTokenSource2 = new CancellationTokenSource();
-                var toast3 = Toast.Make(AppResources.nastana_greska, textSize: 14);
-                await toast3.Show();
+                var toast = Toast.Make(AppResources.nastana_greska, textSize: 14);
+                await toast.Show();
             }
         }
         catch (Exception ex)
         {
             var cancellationTokenSource2 = new CancellationTokenSource();
-            var toast3 = Toast.Make(AppResources.nastana_greska, textSize: 14);
-            await toast3.Show();
+            var toast = Toast.Make(AppResources.nastana_greska, textSize: 14);
+            await toast.Show();
 
         }
     }
