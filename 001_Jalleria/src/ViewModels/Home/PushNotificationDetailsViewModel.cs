@@ -30,7 +30,7 @@ public partial class PushNotificationDetailsViewModel : ObservableObject
     /// Reports the opening of a received push message, but only while it is still unseen, so a
     /// message already marked seen sends no feedback.
     /// </summary>
-    public async Task UpdateFeedbackForNotificaiton()
+    public async Task UpdateFeedbackForNotification()
     {
         if (!Notification.IsSeen)
         {

@@ -40,8 +40,7 @@ public partial class LoginPinView : ContentPage
                 var fileBytes = File.ReadAllBytes(filePath);
                 // The bytes are read once, and the factory opens a fresh MemoryStream over them
                 // each time the image source is loaded.
-                ImageSource s = ImageSource.FromStream(() => new MemoryStream(fileBytes));
-                viewModel.CapturedImage = s;
+                viewModel.CapturedImage = ImageSource.FromStream(() => new MemoryStream(fileBytes));
             }
             else
             {
@@ -61,7 +60,7 @@ public partial class LoginPinView : ContentPage
         string firstName = await SecureStorage.GetAsync("UserFullName");
         // Keeps the full stored name for the initials avatar before firstName is cut down to its
         // first word.
-        var organizationName = firstName;
+        var fullName = firstName;
 
         if (firstName != null)
         {
@@ -94,7 +93,7 @@ public partial class LoginPinView : ContentPage
         }
         else
         {
-            viewModel.FullName = organizationName;
+            viewModel.FullName = fullName;
             viewModel.WelcomeMessage = welcomeMessage + ", " + firstName;
         }
         
@@ -106,6 +105,6 @@ public partial class LoginPinView : ContentPage
     /// </summary>
     private void OnPINViewFocused(object sender, FocusEventArgs e)
     {
-        (e.VisualElement as PINView.Maui.PINView).Unfocus();
+        e.VisualElement.Unfocus();
     }
 }

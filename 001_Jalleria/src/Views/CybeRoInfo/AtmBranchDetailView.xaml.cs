@@ -36,7 +36,7 @@ public partial class AtmBranchDetailView : ContentPage
     private async void Atm_Tapped(object sender, EventArgs e)
     {
         // The tap command makes the tapped entry the shown one; the map is then rebuilt for it.
-        ((Command)_viewModel.TappedCommand).Execute(e);
+        _viewModel.TappedCommand.Execute(e);
         await SetupMapAsync();
     }
 

@@ -79,12 +79,12 @@ namespace Jalleria.Views.Home
             if (shouldUnblockCard != null)
             {
                 SecureStorage.Remove("UnblockCard");
-                var pan = await SecureStorage.GetAsync("AccountId");
-                var accountId = await SecureStorage.GetAsync("Pan");
+                var accountId = await SecureStorage.GetAsync("AccountId");
+                var pan = await SecureStorage.GetAsync("Pan");
                 var personId = await SecureStorage.GetAsync("PersonId");
                 if (jwtDecoded.PersonId == personId)
                 {
-                    await _viewModel.UnblockCardCallToApi(pan, accountId);
+                    await _viewModel.UnblockCardCallToApi(accountId, pan);
                 }
                 SecureStorage.Remove("AccountId");
                 SecureStorage.Remove("Pan");

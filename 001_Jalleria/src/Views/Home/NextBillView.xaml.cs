@@ -14,12 +14,12 @@ public partial class NextBillView : ContentPage
         listView.DataSource.GroupDescriptors.Add(new Syncfusion.Maui.DataSource.GroupDescriptor()
         {
             PropertyName = "Name",
-            KeySelector = (obj1) =>
+            KeySelector = (item) =>
             {
 				// Groups by the date's default ToString, so items share a group header only when
 				// their full date-time values match; the key text is what the group header label
 				// shows.
-				return (obj1 as global::MobileApi.NextBillItem).NextBillItemDate.ToString();
+				return (item as global::MobileApi.NextBillItem).NextBillItemDate.ToString();
             }
         });
     }

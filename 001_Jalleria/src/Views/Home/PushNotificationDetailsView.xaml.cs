@@ -36,7 +36,7 @@ namespace Jalleria.Views.Home
             if (_viewModel.Notification == null) return;
             _viewModel.PrepareHtmlContent();
             // This runs on every appearance, so returning to the page records the view again.
-            await _viewModel.UpdateFeedbackForNotificaiton();
+            await _viewModel.UpdateFeedbackForNotification();
         }
 
         // Metoda za hvatanje šeme "app://resize" za Android
@@ -90,9 +90,8 @@ namespace Jalleria.Views.Home
                     HtmlWebView.HeightRequest = height + 50; // Uvećavamo da bude bezbedno
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                _ = ex;
                 await Application.Current.MainPage.DisplayAlert("", Jalleria.Resources.AppResources.nastana_greska, "Ok");
 
             }

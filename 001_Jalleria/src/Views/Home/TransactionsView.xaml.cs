@@ -25,7 +25,7 @@ namespace Jalleria.Views.Home
         private SfDatePicker datepickerTo;
         private SfShimmer Shimmer;
         private SfListView listView;
-        private DataTemplate StartSwipeTemplate;
+        private DataTemplate EndSwipeTemplate;
         private SfPopup InstallmentPopup;
 
         public TransactionsView(TransactionsViewModel viewModel)
@@ -36,7 +36,7 @@ namespace Jalleria.Views.Home
             _viewModel.PropertyChanged += ViewModel_PropertyChanged;
             // Transactions are grouped by the string form of TransactionDate, so items whose dates
             // differ only in time of day fall into separate groups.
-            this.listView.DataSource.GroupDescriptors.Add(new Syncfusion.Maui.DataSource.GroupDescriptor() { PropertyName = "Name",KeySelector= obj1 => { return (obj1 as TransactionElement).TransactionDate.ToString(); } });
+            this.listView.DataSource.GroupDescriptors.Add(new Syncfusion.Maui.DataSource.GroupDescriptor() { PropertyName = "Name",KeySelector= item => { return (item as TransactionElement).TransactionDate.ToString(); } });
 
             // Default range runs from one month back to yesterday; today is left out of the
             // initial range.
@@ -290,9 +290,9 @@ namespace Jalleria.Views.Home
             listView.SwipeStarting += OnSwipeStarted;
             listView.GroupHeaderTemplate = CreateGroupHeaderTemplate();
             listView.DataSource = new Syncfusion.Maui.DataSource.DataSource();
-            listView.ItemTemplate = new DataTemplate(new fg { root = this }.LoadDataTemplate);
-            StartSwipeTemplate = CreateEditActionTemplate();
-            listView.EndSwipeTemplate = StartSwipeTemplate;
+            listView.ItemTemplate = new DataTemplate(new TransactionItemTemplate { root = this }.LoadDataTemplate);
+            EndSwipeTemplate = CreateEditActionTemplate();
+            listView.EndSwipeTemplate = EndSwipeTemplate;
             rootGrid.Children.Add(listView);
 
             InstallmentPopup = new SfPopup
@@ -313,7 +313,7 @@ namespace Jalleria.Views.Home
             popupStyle.SetValue(PopupStyle.PopupBackgroundProperty, new SolidColorBrush(Colors.White));
             popupStyle.SetValue(PopupStyle.OverlayColorProperty, new SolidColorBrush(Color.FromArgb("#55000000")));
             InstallmentPopup.PopupStyle = popupStyle;
-            InstallmentPopup.ContentTemplate = new DataTemplate(new fi().LoadDataTemplate);
+            InstallmentPopup.ContentTemplate = new DataTemplate(new InstallmentPopupTemplate().LoadDataTemplate);
             rootGrid.Children.Add(InstallmentPopup);
 
             Content = rootGrid;
@@ -455,7 +455,7 @@ namespace Jalleria.Views.Home
             });
         }
 
-        private sealed partial class fg
+        private sealed partial class TransactionItemTemplate
         {
             internal TransactionsView root;
 
@@ -466,7 +466,7 @@ namespace Jalleria.Views.Home
             {
                 var accentColor = Color.FromArgb("#D34B07");
 
-                // The arrow and stackLayout4 share the grid's single cell, so the arrow is drawn over
+                // The arrow and rowContent share the grid's single cell, so the arrow is drawn over
                 // the right end of the row.
                 var grid = new Grid
                 {
@@ -487,47 +487,47 @@ namespace Jalleria.Views.Home
                 image.SetBinding(VisualElement.OpacityProperty, new Binding("editable"));
                 grid.Children.Add(image);
 
-                var stackLayout4 = new StackLayout();
+                var rowContent = new StackLayout();
 
-                var stackLayout3 = new StackLayout
+                var mainRow = new StackLayout
                 {
                     Orientation = StackOrientation.Horizontal,
                     VerticalOptions = LayoutOptions.CenterAndExpand
                 };
-                stackLayout3.SetBinding(View.MarginProperty, new Binding("NextBillItemInstallment", converter: FindResource("NullToMarginConverter") as IValueConverter));
+                mainRow.SetBinding(View.MarginProperty, new Binding("NextBillItemInstallment", converter: FindResource("NullToMarginConverter") as IValueConverter));
 
-                var stackLayout = new StackLayout
+                var merchantLayout = new StackLayout
                 {
                     VerticalOptions = LayoutOptions.Center,
                     Margin = new Thickness(20.0, 0.0, 0.0, 0.0)
                 };
 
-                var label = new Label
+                var merchantLabel = new Label
                 {
                     VerticalTextAlignment = TextAlignment.Center
                 };
-                label.SetBinding(Label.TextProperty, new Binding("MerchantName"));
-                stackLayout.Children.Add(label);
-                stackLayout3.Children.Add(stackLayout);
+                merchantLabel.SetBinding(Label.TextProperty, new Binding("MerchantName"));
+                merchantLayout.Children.Add(merchantLabel);
+                mainRow.Children.Add(merchantLayout);
 
-                var stackLayout2 = new StackLayout
+                var amountLayout = new StackLayout
                 {
                     Orientation = StackOrientation.Horizontal,
                     HorizontalOptions = LayoutOptions.EndAndExpand,
                     Margin = new Thickness(0.0, 0.0, 25.0, 0.0)
                 };
 
-                var label2 = new Label
+                var prefixLabel = new Label
                 {
                     FontSize = 12.0,
                     VerticalOptions = LayoutOptions.Center,
                     FontFamily = "Montserrat_Bold",
                     TextColor = accentColor
                 };
-                label2.SetBinding(Label.TextProperty, new Binding("Prefix"));
-                stackLayout2.Children.Add(label2);
+                prefixLabel.SetBinding(Label.TextProperty, new Binding("Prefix"));
+                amountLayout.Children.Add(prefixLabel);
 
-                var label3 = new Label
+                var amountLabel = new Label
                 {
                     FontSize = 12.0,
                     VerticalOptions = LayoutOptions.Center,
@@ -537,40 +537,40 @@ namespace Jalleria.Views.Home
                 // Shows whole numbers with the culture's group separator, so 1234567 shows as
                 // "1,234,567" and 1234.6 rounds to "1,235". The trailing 0 makes a zero amount show as
                 // "0" rather than an empty string.
-                label3.SetBinding(Label.TextProperty, new Binding("TransactionAmount", stringFormat: "{0:###,###,0}"));
-                stackLayout2.Children.Add(label3);
+                amountLabel.SetBinding(Label.TextProperty, new Binding("TransactionAmount", stringFormat: "{0:###,###,0}"));
+                amountLayout.Children.Add(amountLabel);
 
                 // Fixed two-space gap between the amount and the currency.
-                var label4 = new Label
+                var spacerLabel = new Label
                 {
                     Text = "  "
                 };
-                stackLayout2.Children.Add(label4);
+                amountLayout.Children.Add(spacerLabel);
 
-                var label5 = new Label
+                var currencyLabel = new Label
                 {
                     FontSize = 12.0,
                     VerticalOptions = LayoutOptions.Center,
                     TextColor = accentColor,
                     FontFamily = "Montserrat_Bold"
                 };
-                label5.SetBinding(Label.TextProperty, new Binding("TransactionCurrency"));
-                stackLayout2.Children.Add(label5);
+                currencyLabel.SetBinding(Label.TextProperty, new Binding("TransactionCurrency"));
+                amountLayout.Children.Add(currencyLabel);
 
-                var label6 = new Label
+                var installmentsTextLabel = new Label
                 {
                     FontSize = 12.0,
                     VerticalOptions = LayoutOptions.Center,
                     TextColor = accentColor,
                     FontFamily = "Montserrat_Bold"
                 };
-                label6.SetBinding(Label.TextProperty, new Binding("InstallmentsText"));
-                stackLayout2.Children.Add(label6);
+                installmentsTextLabel.SetBinding(Label.TextProperty, new Binding("InstallmentsText"));
+                amountLayout.Children.Add(installmentsTextLabel);
 
-                stackLayout3.Children.Add(stackLayout2);
-                stackLayout4.Children.Add(stackLayout3);
+                mainRow.Children.Add(amountLayout);
+                rowContent.Children.Add(mainRow);
 
-                var frame = new Frame
+                var installmentsBadge = new Frame
                 {
                     Margin = new Thickness(20.0, 0.0, 0.0, 5.0),
                     Style = FindResource("Frame4") as Style,
@@ -582,31 +582,31 @@ namespace Jalleria.Views.Home
                     BackgroundColor = accentColor
                 };
                 // The badge shows or hides according to what the converter returns for Installments.
-                frame.SetBinding(VisualElement.IsVisibleProperty, new Binding("Installments", converter: FindResource("ZeroToVisibilityConverter") as IValueConverter));
+                installmentsBadge.SetBinding(VisualElement.IsVisibleProperty, new Binding("Installments", converter: FindResource("ZeroToVisibilityConverter") as IValueConverter));
 
-                var label7 = new Label
+                var installmentsLabel = new Label
                 {
                     Style = FindResource("Text6") as Style,
                     HorizontalTextAlignment = TextAlignment.Center,
                     VerticalTextAlignment = TextAlignment.Center
                 };
 
-                var span = new Span();
-                span.SetBinding(Span.TextProperty, new Binding("Installments"));
+                var installmentCountSpan = new Span();
+                installmentCountSpan.SetBinding(Span.TextProperty, new Binding("Installments"));
                 // Separates the installment count from the localized label, as in "3 " followed by the
                 // label.
-                var span2 = new Span { Text = " " };
-                var span3 = new Span { Text = global::Jalleria.Resources.AppResources.rati };
+                var spaceSpan = new Span { Text = " " };
+                var installmentsWordSpan = new Span { Text = global::Jalleria.Resources.AppResources.rati };
 
                 var formattedString = new FormattedString();
-                formattedString.Spans.Add(span);
-                formattedString.Spans.Add(span2);
-                formattedString.Spans.Add(span3);
-                label7.FormattedText = formattedString;
+                formattedString.Spans.Add(installmentCountSpan);
+                formattedString.Spans.Add(spaceSpan);
+                formattedString.Spans.Add(installmentsWordSpan);
+                installmentsLabel.FormattedText = formattedString;
 
-                frame.Content = label7;
-                stackLayout4.Children.Add(frame);
-                grid.Children.Add(stackLayout4);
+                installmentsBadge.Content = installmentsLabel;
+                rowContent.Children.Add(installmentsBadge);
+                grid.Children.Add(rowContent);
                 return grid;
             }
 
@@ -623,7 +623,7 @@ namespace Jalleria.Views.Home
             }
         }
 
-        private sealed partial class fi
+        private sealed partial class InstallmentPopupTemplate
         {
             /// <summary>
             /// Builds the instalment pop-up content. All bindings are by path only, so they resolve

@@ -14,16 +14,16 @@ public partial class About : ContentPage
     {
         try
         {
-            Uri mapUri = new Uri("https://play.google.com/store/apps/details?id=com.example.cardapp&hl=en_US");
+            Uri storeUri = new Uri("https://play.google.com/store/apps/details?id=com.example.cardapp&hl=en_US");
             // The Play Store link is the default, so every platform except iOS opens it; the XAML
             // switches the row's label between the same two platforms.
             if(DeviceInfo.Current.Platform == DevicePlatform.iOS)
             {
-               mapUri = new Uri("https://apps.apple.com/us/app/example-card-app/id1000000000#?platform=iphone");
+               storeUri = new Uri("https://apps.apple.com/us/app/example-card-app/id1000000000#?platform=iphone");
             }
             // The returned task is not awaited, so only exceptions raised before OpenAsync returns
             // reach the catch below.
-            Launcher.OpenAsync(mapUri);
+            Launcher.OpenAsync(storeUri);
         }
         catch (Exception ex)
         {

@@ -14,7 +14,7 @@ namespace Jalleria.Views.CybeRoInfo.Actions
             // when the XAML is first loaded.
             BindingContext = viewModel;
             this._viewModel = viewModel;
-            var b = @"
+            var html = @"
                     <!DOCTYPE html>
                     <html>
                     <head>
@@ -38,7 +38,7 @@ namespace Jalleria.Views.CybeRoInfo.Actions
               
                     </body>
                     </html>";
-            _viewModel.Html = new HtmlWebViewSource { Html = b }.Html;
+            _viewModel.Html = html;
             InitializeComponent();
 
         }

@@ -21,13 +21,13 @@ namespace Jalleria.Views.CybeRoInfo.Airports
             listView.DataSource.GroupDescriptors.Add(new GroupDescriptor()
             {
                 PropertyName = "Name",
-                KeySelector = delegate (object obj1)
+                KeySelector = delegate (object item)
                 {
-                    var Name = (obj1 as Models.Airports.City).Name;
+                    var name = (item as Models.Airports.City).Name;
 
                     // Groups are keyed by the first character as written, so "zagreb" and "Zagreb"
                     // fall under different headers. An empty Name throws here.
-                    return Name[0].ToString();
+                    return name[0].ToString();
                 }
             });
         }
@@ -46,12 +46,12 @@ namespace Jalleria.Views.CybeRoInfo.Airports
             {
                 // The filter is reassigned on every keystroke and re-run over all items. A null
                 // search text shows every city.
-                listView.DataSource.Filter = FilterCountries;
+                listView.DataSource.Filter = FilterCities;
                 listView.DataSource.RefreshFilter();
             }
         }
 
-        private bool FilterCountries(object obj)
+        private bool FilterCities(object obj)
         {
             if (searchBar == null || searchBar.Text == null)
                 return true;

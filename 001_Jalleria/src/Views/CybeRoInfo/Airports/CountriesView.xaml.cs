@@ -19,9 +19,9 @@ public partial class CountriesView : ContentPage
         listView.DataSource.GroupDescriptors.Add(new Syncfusion.Maui.DataSource.GroupDescriptor()
         {
             PropertyName = "Name",
-            KeySelector = (object obj1) =>
+            KeySelector = (object item) =>
             {
-                var country = (obj1 as Models.Airports.Country);
+                var country = (item as Models.Airports.Country);
                 return country.Name[0].ToString();
             }
         });
