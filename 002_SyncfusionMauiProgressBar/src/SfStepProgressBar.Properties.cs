@@ -428,9 +428,9 @@ public partial class SfStepProgressBar : Syncfusion.Maui.Core.SfView, IStepProgr
             // Handlers are detached only when the old source is an ObservableCollection of
             // StepProgressBarItem. Any other source type was never subscribed, so there is nothing
             // to remove.
-            if (oldValue is System.Collections.ObjectModel.ObservableCollection<StepProgressBarItem> observableCollection)
+            if (oldValue is System.Collections.ObjectModel.ObservableCollection<StepProgressBarItem> oldItems)
             {
-                foreach (StepProgressBarItem item in observableCollection)
+                foreach (StepProgressBarItem item in oldItems)
                 {
                     // Clearing the binding context and unhooking the handler lets the old items
                     // stop notifying this control.
@@ -439,22 +439,22 @@ public partial class SfStepProgressBar : Syncfusion.Maui.Core.SfView, IStepProgr
                 }
             }
 
-            System.Collections.ObjectModel.ObservableCollection<StepProgressBarItem>? observableCollection2 = newValue as System.Collections.ObjectModel.ObservableCollection<StepProgressBarItem>;
-            if (observableCollection2 != null)
+            System.Collections.ObjectModel.ObservableCollection<StepProgressBarItem>? newItems = newValue as System.Collections.ObjectModel.ObservableCollection<StepProgressBarItem>;
+            if (newItems != null)
             {
-                foreach (StepProgressBarItem item2 in observableCollection2)
+                foreach (StepProgressBarItem item in newItems)
                 {
                     // New items inherit the control's binding context, so bindings declared on an
                     // item resolve against the same data as the control.
-                    Microsoft.Maui.Controls.BindableObject.SetInheritedBindingContext(item2, sfStepProgressBar.BindingContext);
-                    item2.StepProgressBarPropertyChanged += sfStepProgressBar.OnStepProgressBarItemPropertyChanged;
+                    Microsoft.Maui.Controls.BindableObject.SetInheritedBindingContext(item, sfStepProgressBar.BindingContext);
+                    item.StepProgressBarPropertyChanged += sfStepProgressBar.OnStepProgressBarItemPropertyChanged;
                 }
             }
 
             // A source that is not an ObservableCollection of StepProgressBarItem is ignored from
             // here on. Null falls into the same case, so the current steps are kept.
-            observableCollection2 = newValue as System.Collections.ObjectModel.ObservableCollection<StepProgressBarItem>;
-            if (observableCollection2 == null)
+            newItems = newValue as System.Collections.ObjectModel.ObservableCollection<StepProgressBarItem>;
+            if (newItems == null)
             {
                 return;
             }
@@ -463,7 +463,7 @@ public partial class SfStepProgressBar : Syncfusion.Maui.Core.SfView, IStepProgr
             // them is left for later.
             if (sfStepProgressBar.IsLoaded)
             {
-                sfStepProgressBar.ResetStepProgressBarItem(observableCollection2);
+                sfStepProgressBar.ResetStepProgressBarItem(newItems);
             }
         }
     }
@@ -493,14 +493,14 @@ public partial class SfStepProgressBar : Syncfusion.Maui.Core.SfView, IStepProgr
             // Clamps the old index to the last existing step. An old index beyond the current step
             // count becomes Count - 1. For example, old 7 with 5 steps becomes 4, so later
             // indexing into stepViews stays in range.
-            int num = (((int)oldValue! >= sfStepProgressBar.stepViews.Count) ? (sfStepProgressBar.stepViews.Count - 1) : ((int)oldValue!));
+            int clampedOldIndex = (((int)oldValue! >= sfStepProgressBar.stepViews.Count) ? (sfStepProgressBar.stepViews.Count - 1) : ((int)oldValue!));
             // -1 means "moving forward or unchanged". It is replaced only when the new index is
             // below the clamped old one, i.e. progress goes backwards. AnimateProgress reads this
             // field to know where a backward animation starts.
             sfStepProgressBar.oldActiveStepIndex = -1;
-            if ((int)newValue! < num)
+            if ((int)newValue! < clampedOldIndex)
             {
-                sfStepProgressBar.oldActiveStepIndex = num;
+                sfStepProgressBar.oldActiveStepIndex = clampedOldIndex;
             }
 
             // The animation is dispatched rather than run inline. It therefore starts after the
@@ -581,28 +581,28 @@ public partial class SfStepProgressBar : Syncfusion.Maui.Core.SfView, IStepProgr
     {
         if (bindable is SfStepProgressBar sfStepProgressBar)
         {
-            if (oldValue is StepProgressBarToolTipSettings stepProgressBarToolTipSettings)
+            if (oldValue is StepProgressBarToolTipSettings oldToolTipSettings)
             {
-                stepProgressBarToolTipSettings.BindingContext = null;
-                stepProgressBarToolTipSettings.PropertyChanged -= sfStepProgressBar.OnToolTipSettingsPropertyChanged;
-                if (stepProgressBarToolTipSettings.TextStyle != null)
+                oldToolTipSettings.BindingContext = null;
+                oldToolTipSettings.PropertyChanged -= sfStepProgressBar.OnToolTipSettingsPropertyChanged;
+                if (oldToolTipSettings.TextStyle != null)
                 {
-                    stepProgressBarToolTipSettings.TextStyle.PropertyChanged -= sfStepProgressBar.OnToolTipTextStylePropertyChanged;
+                    oldToolTipSettings.TextStyle.PropertyChanged -= sfStepProgressBar.OnToolTipTextStylePropertyChanged;
                 }
 
                 // Unlike the step settings, the tooltip settings always lose their parent, whether
                 // or not a TextStyle exists.
-                stepProgressBarToolTipSettings.Parent = null;
+                oldToolTipSettings.Parent = null;
             }
 
-            if (newValue is StepProgressBarToolTipSettings stepProgressBarToolTipSettings2)
+            if (newValue is StepProgressBarToolTipSettings newToolTipSettings)
             {
-                stepProgressBarToolTipSettings2.Parent = sfStepProgressBar;
-                Microsoft.Maui.Controls.BindableObject.SetInheritedBindingContext(stepProgressBarToolTipSettings2, sfStepProgressBar.BindingContext);
-                stepProgressBarToolTipSettings2.PropertyChanged += sfStepProgressBar.OnToolTipSettingsPropertyChanged;
-                if (stepProgressBarToolTipSettings2.TextStyle != null)
+                newToolTipSettings.Parent = sfStepProgressBar;
+                Microsoft.Maui.Controls.BindableObject.SetInheritedBindingContext(newToolTipSettings, sfStepProgressBar.BindingContext);
+                newToolTipSettings.PropertyChanged += sfStepProgressBar.OnToolTipSettingsPropertyChanged;
+                if (newToolTipSettings.TextStyle != null)
                 {
-                    stepProgressBarToolTipSettings2.TextStyle.PropertyChanged += sfStepProgressBar.OnToolTipTextStylePropertyChanged;
+                    newToolTipSettings.TextStyle.PropertyChanged += sfStepProgressBar.OnToolTipTextStylePropertyChanged;
                 }
             }
 
