@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Text;
 using Microsoft.Maui.Controls;
 using Syncfusion.Maui.Popup;
-using PinBoxes = PINView.Maui.PINView;
 
 namespace PhoneHost;
 
@@ -58,8 +57,8 @@ internal sealed class Display
                 var shown = input is Entry { IsPassword: true } && !string.IsNullOrEmpty(input.Text) ? new string('*', input.Text.Length) : input.Text;
                 Add($"{(input is Editor ? "editor" : "entry")} {field}: \"{shown}\"{disabled}", new Item { Type = text => { if (input.IsEnabled) input.Text = text; } });
                 return;
-            case PinBoxes pin:
-                Add($"pin {Path(pin, PinBoxes.PINValueProperty)}: \"{new string('*', pin.PINValue?.Length ?? 0)}\"", new Item { Type = text => pin.PINValue = text });
+            case global::PINView.Maui.PINView pin:
+                Add($"pin {Path(pin, global::PINView.Maui.PINView.PINValueProperty)}: \"{new string('*', pin.PINValue?.Length ?? 0)}\"", new Item { Type = text => pin.PINValue = text });
                 return;
             case Picker picker:
                 Add($"picker {Path(picker, Picker.SelectedIndexProperty) ?? Path(picker, Picker.SelectedItemProperty) ?? picker.Title}: [{string.Join(" | ", picker.Items)}] = {(picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "none")}",
